@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Shared.Controls.ItemTiles
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class StandardTile : AbsoluteLayout
+    {
+        public StandardTile()
+        {
+            // Builds the XAML tree; every binding reads the inherited BindingContext.
+            InitializeComponent();
+        }
+    }
+}

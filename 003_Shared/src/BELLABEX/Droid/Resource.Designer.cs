@@ -1,0 +1,244 @@
+#pragma warning disable 1591
+
+namespace BELLABEX.Droid {
+	
+	
+	/// <summary>
+	///  Resource Type
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
+	public partial class Resource
+	{
+		public Resource()
+		{
+		}
+		
+		public partial class Fraction
+		{
+			// aapt resource value: 0x7f080000
+			public const int lb_browse_header_unselect_alpha = 2131230720;
+			
+			// aapt resource value: 0x7f080001
+			public const int lb_browse_rows_scale = 2131230721;
+			
+			// aapt resource value: 0x7f080002
+			public const int lb_focus_zoom_factor_large = 2131230722;
+			
+			// aapt resource value: 0x7f080003
+			public const int lb_focus_zoom_factor_medium = 2131230723;
+			
+			// aapt resource value: 0x7f080004
+			public const int lb_focus_zoom_factor_small = 2131230724;
+			
+			// aapt resource value: 0x7f080005
+			public const int lb_focus_zoom_factor_xsmall = 2131230725;
+			
+			// aapt resource value: 0x7f080006
+			public const int lb_search_bar_speech_orb_max_level_zoom = 2131230726;
+			
+			// aapt resource value: 0x7f080007
+			public const int lb_search_orb_focused_zoom = 2131230727;
+			
+			// aapt resource value: 0x7f080008
+			public const int lb_view_active_level = 2131230728;
+			
+			// aapt resource value: 0x7f080009
+			public const int lb_view_dimmed_level = 2131230729;
+			
+			static Fraction() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Fraction() {
+			}
+		}
+		
+		/// <summary>
+		///  Animation resources
+		/// </summary>
+		public partial class Animation
+		{
+			
+			// aapt resource value: 0x7f010000
+			public const int abc_fade_in = 2130771968;
+			
+			// aapt resource value: 0x7f010001
+			public const int abc_fade_out = 2130771969;
+			
+			// aapt resource value: 0x7f010002
+			public const int abc_grow_fade_in_from_bottom = 2130771970;
+			
+			// aapt resource value: 0x7f010003
+			public const int abc_popup_enter = 2130771971;
+			
+			// aapt resource value: 0x7f010004
+			public const int abc_popup_exit = 2130771972;
+			
+			// aapt resource value: 0x7f010005
+			public const int abc_shrink_fade_out_from_bottom = 2130771973;
+			
+			// aapt resource value: 0x7f010006
+			public const int abc_slide_in_bottom = 2130771974;
+			
+			// aapt resource value: 0x7f010007
+			public const int abc_slide_in_top = 2130771975;
+			
+			// aapt resource value: 0x7f010008
+			public const int abc_slide_out_bottom = 2130771976;
+			
+			// aapt resource value: 0x7f010009
+			public const int abc_slide_out_top = 2130771977;
+			
+			// aapt resource value: 0x7f01000a
+			public const int abc_tooltip_enter = 2130771978;
+			
+			// aapt resource value: 0x7f01000b
+			public const int abc_tooltip_exit = 2130771979;
+			
+			// aapt resource value: 0x7f01000c
+			public const int design_bottom_sheet_slide_in = 2130771980;
+			
+			// aapt resource value: 0x7f01000d
+			public const int design_bottom_sheet_slide_out = 2130771981;
+			
+			// aapt resource value: 0x7f01000e
+			public const int design_snackbar_in = 2130771982;
+			
+			// aapt resource value: 0x7f01000f
+			public const int design_snackbar_out = 2130771983;
+			
+			// aapt resource value: 0x7f010010
+			public const int EnterFromLeft = 2130771984;
+			
+			// aapt resource value: 0x7f010011
+			public const int EnterFromRight = 2130771985;
+			
+			// aapt resource value: 0x7f010012
+			public const int ExitToLeft = 2130771986;
+			
+			// aapt resource value: 0x7f010013
+			public const int ExitToRight = 2130771987;
+			
+			// aapt resource value: 0x7f010014
+			public const int lb_decelerator_2 = 2130771988;
+			
+			// aapt resource value: 0x7f010015
+			public const int lb_decelerator_4 = 2130771989;
+			
+			static Animation() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Animation() {
+			}
+		}
+		
+		/// <summary>
+		///  Animator resources
+		/// </summary>
+		public partial class Animator
+		{
+			
+			// aapt resource value: 0x7f020000
+			public const int design_appbar_state_list_animator = 2130837504;
+			
+			// aapt resource value: 0x7f020001
+			public const int design_fab_hide_motion_spec = 2130837505;
+			
+			// aapt resource value: 0x7f020002
+			public const int design_fab_show_motion_spec = 2130837506;
+			
+			// aapt resource value: 0x7f020003
+			public const int lb_guidedactions_item_pressed = 2130837507;
+			
+			// aapt resource value: 0x7f020004
+			public const int lb_guidedactions_item_unpressed = 2130837508;
+			
+			// aapt resource value: 0x7f020005
+			public const int lb_guidedstep_slide_down = 2130837509;
+			
+			// aapt resource value: 0x7f020006
+			public const int lb_guidedstep_slide_up = 2130837510;
+			
+			// aapt resource value: 0x7f020007
+			public const int lb_onboarding_description_enter = 2130837511;
+			
+			// aapt resource value: 0x7f020008
+			public const int lb_onboarding_logo_enter = 2130837512;
+			
+			// aapt resource value: 0x7f020009
+			public const int lb_onboarding_logo_exit = 2130837513;
+			
+			// aapt resource value: 0x7f02000a
+			public const int lb_onboarding_page_indicator_enter = 2130837514;
+			
+			// aapt resource value: 0x7f02000b
+			public const int lb_onboarding_page_indicator_fade_in = 2130837515;
+			
+			// aapt resource value: 0x7f02000c
+			public const int lb_onboarding_page_indicator_fade_out = 2130837516;
+			
+			// aapt resource value: 0x7f02000d
+			public const int lb_onboarding_start_button_fade_in = 2130837517;
+			
+			// aapt resource value: 0x7f02000e
+			public const int lb_onboarding_start_button_fade_out = 2130837518;
+			
+			// aapt resource value: 0x7f02000f
+			public const int lb_onboarding_title_enter = 2130837519;
+			
+			// aapt resource value: 0x7f020010
+			public const int lb_playback_bg_fade_in = 2130837520;
+			
+			// aapt resource value: 0x7f020011
+			public const int lb_playback_bg_fade_out = 2130837521;
+			
+			// aapt resource value: 0x7f020012
+			public const int lb_playback_controls_fade_in = 2130837522;
+			
+			// aapt resource value: 0x7f020013
+			public const int lb_playback_controls_fade_out = 2130837523;
+			
+			// aapt resource value: 0x7f020014
+			public const int lb_playback_description_fade_in = 2130837524;
+			
+			// aapt resource value: 0x7f020015
+			public const int lb_playback_description_fade_out = 2130837525;
+			
+			// aapt resource value: 0x7f020016
+			public const int lb_playback_rows_fade_in = 2130837526;
+			
+			// aapt resource value: 0x7f020017
+			public const int lb_playback_rows_fade_out = 2130837527;
+			
+			// aapt resource value: 0x7f020018
+			public const int mtrl_btn_state_list_anim = 2130837528;
+			
+			// aapt resource value: 0x7f020019
+			public const int mtrl_btn_unelevated_state_list_anim = 2130837529;
+			
+			// aapt resource value: 0x7f02001a
+			public const int mtrl_chip_state_list_anim = 2130837530;
+			
+			// aapt resource value: 0x7f02001b
+			public const int mtrl_fab_hide_motion_spec = 2130837531;
+			
+			// aapt resource value: 0x7f02001c
+			public const int mtrl_fab_show_motion_spec = 2130837532;
+			
+			// aapt resource value: 0x7f02001d
+			public const int mtrl_fab_transformation_sheet_collapse_spec = 2130837533;
+			
+			// aapt resource value: 0x7f02001e
+			public const int mtrl_fab_transformation_sheet_expand_spec = 2130837534;
+			
+			static Animator() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Animator() {
+			}
+		}
+	}
+}
+#pragma warning restore 1591
