@@ -15,6 +15,25 @@ namespace Shared.Controls.ItemTiles
 {
     public partial class MultipleQtyTile: AbsoluteLayout
     {
+        private MultipleQtyTile @this;
+        private Label lblWatermark;
+        private Frame flagUnitOfMeasure;
+        private Frame flagGuaranteed;
+        private Frame flagQuantityBreak;
+        private Frame flagComplement;
+        private Frame flagHistory;
+        private Frame flagPrebook;
+        private Frame flagSub;
+        private AbsoluteLayout tapProtector;
+        private AbsoluteLayout tapProtector2;
+        private BoxView minusHelperPar;
+        private BoxView minusHelperOnHand;
+
+        public MultipleQtyTile()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Children are added in draw order; later ones overlay earlier ones, which the quantity
         /// columns rely on to sit above the detail text.

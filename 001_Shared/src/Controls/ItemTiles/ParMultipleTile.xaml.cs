@@ -12,6 +12,22 @@ namespace Shared.Controls.ItemTiles
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ParMultipleTile : AbsoluteLayout
 	{
+		private ParMultipleTile @this;
+		private Label lblWatermark;
+		private Frame flagUnitOfMeasure;
+		private Frame flagGuaranteed;
+		private Frame flagQuantityBreak;
+		private Frame flagComplement;
+		private Frame flagHistory;
+		private Frame flagPrebook;
+		private Frame flagSub;
+		private AbsoluteLayout tapProtector;
+		private AbsoluteLayout tapProtector2;
+		private AbsoluteLayout tapProtector3;
+		private BoxView minusHelperPar;
+		private BoxView minusHelperOnHand;
+		private BoxView minusHelperOrdered;
+
 		private const string MinusImage = "Shared.Resources.Images.tile_qty_minus.png";
 		private const string PlusImage = "Shared.Resources.Images.tile_qty_plus.png";
 

@@ -11,6 +11,22 @@ namespace Shared.Controls.ItemTiles
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ParPercentTile : AbsoluteLayout
 	{
+		private ParPercentTile @this;
+		private Label lblWatermark;
+		private Frame flagUnitOfMeasure;
+		private Frame flagGuaranteed;
+		private Frame flagQuantityBreak;
+		private Frame flagComplement;
+		private Frame flagHistory;
+		private Frame flagPrebook;
+		private Frame flagSub;
+		private AbsoluteLayout tapProtector;
+		private AbsoluteLayout tapProtector2;
+		private AbsoluteLayout tapProtector3;
+		private BoxView minusHelperPar;
+		private BoxView minusHelperOnHand;
+		private BoxView minusHelperPercent;
+
 		public ParPercentTile ()
 		{
 			InitializeComponent ();

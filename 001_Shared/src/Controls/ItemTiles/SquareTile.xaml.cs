@@ -1,5 +1,4 @@
 using Shared.Controls.Buttons;
-using Shared.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,5 @@
 using System;
 using Shared.ServiceInterfaces;
-using Shared.Servicers;
-using Shared.Services.Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

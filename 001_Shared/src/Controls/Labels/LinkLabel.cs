@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 namespace Shared.Controls.Labels
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public class LinkLabel : Label
+    public partial class LinkLabel : Label
     {
         public Color LinkColor
         {
@@ -22,7 +22,7 @@ namespace Shared.Controls.Labels
         #region Constructor
         public LinkLabel()
         {
-            
+            InitializeComponent();
         }
         #endregion
 

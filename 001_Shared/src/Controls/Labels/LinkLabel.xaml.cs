@@ -3,13 +3,10 @@ using Xamarin.Forms.Xaml;
 
 namespace Shared.Controls.Labels
 {
-    public partial class Label : Xamarin.Forms.Label
+    /// <summary>
+    /// The XAML half of LinkLabel; its properties and constructor are in LinkLabel.cs.
+    /// </summary>
+    public partial class LinkLabel : Xamarin.Forms.Label
     {
-        /// <summary>
-        /// Within this namespace, LinkLabel's base Label resolves to this class.
-        /// </summary>
-        public Label()
-        {
-        }
     }
 }

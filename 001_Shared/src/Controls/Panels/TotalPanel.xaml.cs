@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Shared.Models.AppModels;
 
 namespace Shared.Controls.Panels
 {
@@ -23,5 +22,19 @@ namespace Shared.Controls.Panels
         public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes),
                 typeof(TotalPanel), FontAttributes.Bold, BindingMode.OneWay);
         #endregion
+
+        public Color BackColor { get { return (Color)GetValue(BackColorProperty); } set { SetValue(BackColorProperty, value); } }
+        public Color FontColor { get { return (Color)GetValue(FontColorProperty); } set { SetValue(FontColorProperty, value); } }
+        public Double FontSize { get { return (Double)GetValue(FontSizeProperty); } set { SetValue(FontSizeProperty, value); } }
+        public FontAttributes FontAttributes { get { return (FontAttributes)GetValue(FontAttributesProperty); } set { SetValue(FontAttributesProperty, value); } }
+
+        /// <summary>
+        /// Shows the Totals of its binding context (the live total model), each as its Label
+        /// and Value side by side.
+        /// </summary>
+        public TotalPanel()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -6,6 +6,8 @@ using Shared.Legacy.Objects;
 using Shared.Legacy.Enums;
 using Shared.ServiceInterfaces;
 using Shared.Resources;
+using Shared.Ordering.Auxiliary;
+using Shared.Setup.Config;
 
 namespace Shared.Legacy.Data
 {

@@ -1,5 +1,3 @@
-using Shared.Legacy.Extensions;
-using Shared.Models;
 using Shared.Resources;
 using Xamarin.Forms;
 

@@ -6,6 +6,8 @@ using SQLite;
 using Shared.Serializers;
 using Shared.ServiceInterfaces;
 using Shared.Legacy.Structs;
+using Shared.Ordering.Elements.Auxiliary;
+using Image = Shared.Ordering.Elements.Auxiliary.Image;
 using Xamarin.Forms;
 
 namespace Shared.Legacy.Objects

@@ -1,8 +1,7 @@
 using System;
-using Shared.Legacy.Extensions;
 using Shared.ServiceInterfaces;
-using Shared.Models;
 using Shared.Resources;
+using Shared.Ordering.Elements.Auxiliary;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using System.Linq;

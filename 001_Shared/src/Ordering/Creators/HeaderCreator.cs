@@ -1,4 +1,4 @@
-using IxvoNix.DTO.Responses;
+using AirServices.DTO.Responses;
 using Shared.Creators.Headers;
 using Shared.Delegates;
 using Shared.General;

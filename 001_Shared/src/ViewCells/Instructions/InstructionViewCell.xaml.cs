@@ -1,7 +1,6 @@
 namespace Shared.ViewCells.Instructions
 {
     using Shared.ViewModels.Instructions;
-    using Shared.ViewModels.Orders;
 
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;

@@ -1,7 +1,4 @@
-using Shared.Models;
-using Shared.Services.Interfaces;
 using Shared.Views;
-using Shared.Views.WorkOrderScreens;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -13,7 +13,6 @@ using Shared.Extensions;
 using Shared.Ordering.Elements;
 using Shared.Ordering.Headers;
 using Xamarin.Forms;
-using Shared.Ordering.Renderings.Writer;
 using Shared.Ordering.Factories;
 using Shared.Views.Instructions.Interfaces;
 using Shared.Views.Instructions;

@@ -1,6 +1,7 @@
 using System;
 using Shared.Ordering.Headers;
 using Shared.Ordering.Auxiliary;
+using Shared.Ordering.Elements;
 using Shared.ViewCellModels.AccountsReceivable;
 using Xamarin.Forms;
 using Shared.Delegates;

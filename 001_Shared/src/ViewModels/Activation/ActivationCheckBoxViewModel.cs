@@ -1,72 +1,127 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
 using Xamarin.Forms;
-using Shared.Setup;
+using Shared.Commands;
+using Shared.Controls.Pages;
 using Shared.Legacy.Objects;
-using Shared.Services.Backups;
-using Shared.Services.Tablets;
-using Shared.Services.Actions;
-using System.Windows.Input;
-using Newtonsoft.Json;
+using Shared.Setup;
+using Shared.Setup.Config;
 
 namespace Shared.ViewModels.Activation
 {
-    public class ActivationCheckBoxViewModel : ViewModelBase
+    /// <summary>
+    /// Checkbox setup prompt. The value is stored as the string "1" for checked and "0" for
+    /// unchecked.
+    /// </summary>
+    public class ActivationCheckBoxViewModel : ActivationViewModel
     {
-        #region commands
-        public ICommand ToggleCommand { get; set; }
-        public ICommand BackCommand { get; set; }
-        public ICommand NextCommand { get; set; }
-        #endregion
+        private ActivatePrompt prompt;
+        private string message;
+        private Settings newSettings;
 
-        #region events
+        public string Message
+        {
+            get { return prompt.Description; }
+            set { message = value; }
+        }
+
+        public bool IsChecked
+        {
+            get
+            {
+                // Any value other than "1", including null, shows as unchecked.
+                if (value == "1")
+                    return true;
+                return false;
+            }
+        }
+
+        public bool IsUnchecked
+        {
+            get
+            {
+                if (value == "1")
+                    return false;
+                return true;
+            }
+        }
+
+        public TapCommand BackCommand { get; set; }
+        public TapCommand NextCommand { get; set; }
+        public TapCommand ToggleCommand { get; set; }
+
         public event EventHandler ActionException;
         public event EventHandler ActionSuccess;
-        #endregion
 
-        #region processing variables
         public string action { set; get; }
-        #endregion
 
-        #region  control variables
-        public bool IsChecked { set; get; }
-        public bool IsUnchecked { set; get; }
-        public string Message { set; get; }
-        #endregion
+        private string value = "0";
 
-        public ActivationCheckBoxViewModel(Settings activatingsettings, ActivatePrompt prompt, INavigation navigation)
+        public ActivationCheckBoxViewModel(Settings newSettings, ActivatePrompt prompt, INavigation navigation) : base(navigation)
         {
-            this.ActivatingSettings = activatingsettings;
+            this.newSettings = newSettings;
+            this.prompt = prompt;
 
-            this.ToggleCommand = new Command(() =>
+            BackCommand = new TapCommand(backMethod, backCanExecute, 1000);
+            NextCommand = new TapCommand(nextMethod, nextCanExecute, 1000);
+            ToggleCommand = new TapCommand(toggleMethod, 1000);
+        }
+
+        private void toggleMethod()
+        {
+            // Toggling from anything other than "1", null included, sets "1".
+            if (value == "1")
             {
-                // IsChecked and IsUnchecked must stay opposite: the view shows the empty or the
-                // ticked circle by binding each to one flag, so only one circle shows at a time.
-                this.IsChecked = !this.IsChecked;
-                this.IsUnchecked = !this.IsUnchecked;
-            });
-
-            this.BackCommand = new Command(() =>
+                value = "0";
+            }
+            else
             {
-                navigation.PopAsync();
-            });
+                value = "1";
+            }
+            NotifyPropertyChanged("IsChecked");
+            NotifyPropertyChanged("IsUnchecked");
+        }
 
-            // The tick state is copied into the response on every press, so unticking after an
-            // earlier Next sets Acknowledged back to false.
-            this.NextCommand = new Command(() =>
+        public override void ViewAppearing(bool firstApperance)
+        {
+            base.ViewAppearing(firstApperance);
+            if (settings != null)
             {
-                this.ActivatingSettings.ActivateRespond.Acknowledged = this.IsChecked;
+                // Every appearance reloads the value from the current settings, discarding toggles
+                // made so far. A missing key gives null, which shows as unchecked.
+                value = settings.User.Properties.FirstOrDefault(x => x.Key == prompt.Key)?.Value;
+                NotifyPropertyChanged("IsChecked");
+                NotifyPropertyChanged("IsUnchecked");
+            }
+        }
 
-                // Going on unticked reports an incomplete-input error through the app service.
-                if (!this.ActivatingSettings.ActivateRespond.Acknowledged)
-                {
-                    App.AppService.ActionException("Incomplete input: Please check the confirm box to acknowledge the prompt!");
-                }
-            });
+        private void backMethod()
+        {
+            navigation.PopAsync(false);
+        }
 
-            // Starts unticked, so the empty circle shows first.
-            this.IsChecked = false;
-            this.IsUnchecked = true;
-            this.Message = prompt.Message;
+        private bool backCanExecute()
+        {
+            return true;
+        }
+
+        private void nextMethod()
+        {
+            submit();
+        }
+
+        private bool nextCanExecute()
+        {
+            return true;
+        }
+
+        private async void submit()
+        {
+            // The answer is written to newSettings, not the current settings it was read from. If
+            // the key was absent and never toggled, the value is null.
+            newSettings.User.SetProperty(prompt.Description, prompt.Key, value);
+            await sendSubmission(newSettings);
         }
     }
 }

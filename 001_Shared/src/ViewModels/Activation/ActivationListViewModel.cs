@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using Shared.Commands;
-using Shared.Controls.Cells;
 using Shared.Controls.Pages;
 using Shared.Extensions;
 using Shared.Legacy.Objects;

@@ -12,6 +12,7 @@ using Shared.Setup;
 using Shared.Setup.Config;
 using Shared.ServiceInterfaces;
 using Shared.Helpers.Offline;
+using Shared.Helpers.Devices;
 using Shared.General;
 using Shared.Views.Activation;
 using Shared.Views.Categories;
@@ -284,14 +285,14 @@ namespace Shared.ViewModels.Base
                     // The wait screen covers the catalogue request and is hidden only after the
                     // history page is pushed.
                     await ShowWaitScreen("retrieving history...");
-                    var baseHistoryList = new List<Ordering.Auxiliary.Category>();
-                    baseHistoryList.Add(new Ordering.Auxiliary.Category("VIEW HISTORY"));
+                    var baseHistoryList = new List<Shared.Ordering.Auxiliary.Category>();
+                    baseHistoryList.Add(new Shared.Ordering.Auxiliary.Category("VIEW HISTORY"));
                     var readOnlyOrder = new Order();
                     readOnlyOrder.Locked = true;
                     // If the user has no UserId property, the customer number is null.
                     var userId = settings.User.Properties.FirstOrDefault(x => x.Key == "UserId")?.Value;
-                    readOnlyOrder.Customers.Add(new Ordering.Auxiliary.Customer { Number = userId });
-                    readOnlyOrder.Types.Add(new Ordering.Auxiliary.Type { Value = "VIEW HISTORY" });
+                    readOnlyOrder.Customers.Add(new Shared.Ordering.Auxiliary.Customer { Number = userId });
+                    readOnlyOrder.Types.Add(new Shared.Ordering.Auxiliary.Type { Value = "VIEW HISTORY" });
                     var webApiCategory = new WebApiCategory(settings);
                     catalogResponse = await webApiCategory.Get(settings.User, null, baseHistoryList);
                     readOnlyCategoryView = new ReadOnlyCategoryView(readOnlyOrder, catalogResponse.CategorySet, catalogResponse.Categories, baseHistoryList);

@@ -4,17 +4,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using AirServices.DTO.Responses;
 using Shared.Commands;
-using Shared.Controls.Toolbars;
 using Shared.Extensions;
-using Shared.Fonts;
-using Shared.ImageSets;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Elements;
 using Shared.Ordering.Elements.Auxiliary;
 using Shared.Ordering.Headers;
 using Shared.Ordering.Headers.Base;
 using Shared.Setup;
-using Shared.Themes;
 using Shared.ViewCellModels.Categories;
 using Shared.Views.ItemSearch.ItemList;
 using Shared.WebApi;
@@ -507,7 +503,7 @@ namespace Shared.ViewModels.Categories
     /// </summary>
     public class StartupCategoryViewModel : CategoryViewModel
     {
-        private Startup startup;
+        private global::Shared.Ordering.Auxiliary.Startup startup;
 
         public OnDoneDelegate OnDone;
 
@@ -526,7 +522,7 @@ namespace Shared.ViewModels.Categories
             this.OnDone?.Invoke(this.startup);
         }
 
-        public StartupCategoryViewModel(INavigation navigation, Startup startup, Order order, CategorySet categorySet, List<Category> categories, List<Category> previous = null) : base(navigation, order, categorySet, categories, previous)
+        public StartupCategoryViewModel(INavigation navigation, global::Shared.Ordering.Auxiliary.Startup startup, Order order, CategorySet categorySet, List<Category> categories, List<Category> previous = null) : base(navigation, order, categorySet, categories, previous)
         {
             this.startup = startup;
 

@@ -1,7 +1,6 @@
 using AirServices.DTO;
 using AirServices.DTO.Responses;
 using Rg.Plugins.Popup.Services;
-using Shared.Caches;
 using Shared.Commands;
 using Shared.Controls.Pages;
 using Shared.Ordering.Factories;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Shared.Commands;
 using Shared.Ordering.Elements;
 using Shared.Ordering.Elements.Auxiliary;
-using Shared.ViewCellModels.Components;
 
 namespace Shared.ViewModels.Components
 {

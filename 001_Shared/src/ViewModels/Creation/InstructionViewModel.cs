@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Shared.Commands;
 using Shared.Controls.Pages;
-using Shared.Controls.Toolbars;
-using Shared.Fonts;
-using Shared.ImageSets;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Headers;
 using Shared.Ordering.Headers.Base;
-using Shared.Themes;
 using Shared.ViewCellModels.Instrucitons;
 using Shared.Ordering.Factories;
 using Shared.Views.Instructions.Interfaces;
@@ -220,7 +216,7 @@ namespace Shared.ViewModels.Creation
 
             // Offers every unsent header, with the page under the send screen passed as the
             // current top of the stack.
-            Views.Sending.SelectView sendOrderView = new Views.Sending.SelectView(Ordering.Containers.HeaderContainer.All.FindAll(x => x.Sent == false), order, navigation.NavigationStack.Last());
+            Views.Sending.SelectView sendOrderView = new Views.Sending.SelectView(Shared.Ordering.Containers.HeaderContainer.All.FindAll(x => x.Sent == false), order, navigation.NavigationStack.Last());
             await navigation.PushAsync(sendOrderView, false);
         }
 

@@ -22,11 +22,9 @@ using Shared.ViewCellModels.Items;
 using Shared.ViewCellModels.Options;
 using Shared.Ordering.Headers;
 using Shared.Ordering.Elements;
-using Shared.Analytics;
 using Shared.Controls.Panels;
 using Forms9Patch;
 using Shared.Controls.ItemTiles.Factories;
-using Shared.Views.Controls;
 using Shared.Views.Help;
 
 namespace Shared.ViewModels.Ordering

@@ -1,5 +1,4 @@
 using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Shared.Commands;
 using Shared.Ordering.Auxiliary;
@@ -88,7 +87,7 @@ namespace Shared.ViewModels.Sending
                         var parameters = new ParameterReader(order.Parameters);
 
                         // Orders with no items are hidden unless they are surveys.
-                        if (order.All().Count != 0 || parameters.TypeOfHeader == Enums.TypeOfHeader.Survey)
+                        if (order.All().Count != 0 || parameters.TypeOfHeader == TypeOfHeader.Survey)
                         {
                             var model = new SelectOrderViewCellModel(order);
 

@@ -11,7 +11,6 @@ using Shared.Setup;
 using Microsoft.AppCenter;
 using Shared.Views.Activation;
 using Shared.Resources;
-using System.Security.Policy;
 using Xamarin.Forms.Xaml;
 using Shared.ServiceInterfaces;
 using Shared.Ordering.Favorites;
@@ -65,7 +64,7 @@ namespace Shared.ViewModels.Startup
 
                 if (_logo != null) { return _logo; }
 
-                return ImageSource.FromResource("Shared.Resources.Images.logo.png", null);
+                return ImageSource.FromResource("Shared.Resources.Images.logo.png", typeof(App).Assembly);
             }
         }
 
@@ -105,6 +104,9 @@ namespace Shared.ViewModels.Startup
         public SplashViewModel(INavigation navigation) : base(navigation)
         {
             this.navigation = navigation;
+
+            // The running build's version, shown here and compared by the update check.
+            settings.User.Version = Xamarin.Essentials.AppInfo.VersionString;
 
             init();
         }

@@ -27,7 +27,7 @@ namespace Shared.Views.AccountsReceivable
             // The page draws its own header panel, so the system navigation bar is hidden.
             NavigationPage.SetHasNavigationBar(this, false);
             
-            Ordering.Auxiliary.ParameterReader pr = new Ordering.Auxiliary.ParameterReader(ar.Parameters);
+            Shared.Ordering.Auxiliary.ParameterReader pr = new Shared.Ordering.Auxiliary.ParameterReader(ar.Parameters);
             ARPaymentViewModel viewModel = new ARPaymentViewModel(Navigation, ar);
             BindingContext = viewModel;
 

@@ -8,7 +8,6 @@ using Shared.Ordering.Headers;
 using Shared.Ordering.Auxiliary;
 
 using Shared.Controls.Buttons;
-using Shared.Controls.Entries;
 using Shared.Controls.Images;
 using Shared.Controls.Panels;
 using Shared.ViewCells.Categories;

@@ -1,13 +1,10 @@
 using Shared.TemplateSelectors.Headers;
 using Shared.Controls.Pages;
 using Shared.Extensions;
-using Shared.Models;
 using Shared.Ordering.Headers.Architects;
-using Shared.Services;
 using Shared.ViewCells.Dashboards;
 using Shared.ViewCellModels.Dashboards;
 using Shared.ViewModels.Dashboards;
-using Shared.ViewModels.Widgets;
 using Shared.WebApi.Objects;
 using Syncfusion.SfCarousel.XForms;
 using Xamarin.Forms;

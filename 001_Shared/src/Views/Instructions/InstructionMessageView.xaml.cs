@@ -28,7 +28,7 @@ namespace Shared.Views.Instructions
         {
             InitializeComponent();
             // The page draws its own header row, so the platform navigation bar is hidden.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             var vm = new InstructionMessageViewModel(Navigation, header, instruction, keepAliveOnDone);
             BindingContext = vm;
             vm.OnBack = () => OnBack?.Invoke();

@@ -1,4 +1,3 @@
-using Shared.Models;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Headers.Base;
 using Shared.ViewModels.Instructions;

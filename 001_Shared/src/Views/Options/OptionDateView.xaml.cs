@@ -18,7 +18,7 @@ namespace Shared.Views.Options
 
         #region Constructor
 
-        public OptionDateView(Ordering.Elements.Item item, Ordering.Elements.Auxiliary.Option option, bool keepAliveOnDone)
+        public OptionDateView(Shared.Ordering.Elements.Item item, Shared.Ordering.Elements.Auxiliary.Option option, bool keepAliveOnDone)
         {
             InitializeComponent();
             // Hidden because the page supplies its own header panel and back button.

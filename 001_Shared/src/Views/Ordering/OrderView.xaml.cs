@@ -48,7 +48,7 @@ namespace Shared.Views.Ordering
             ((GridLayout)this.lstItems.LayoutManager).SpanCount = listColumnCount;
 
             NavigationPage.SetHasNavigationBar(
-                attachedObject: this,
+                page: this,
                 value: false);
 
             OrderViewModelFactory factory = new OrderViewModelFactory(order, parameters);

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Shared.Views.Printing
 {
-    [XamlFilePath("Views\\Printing\\PrintSetupView.xaml")]
 [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 public partial class PrintSetupView : Shared.Controls.Pages.ELRANEXContentPage {
         /// <summary>

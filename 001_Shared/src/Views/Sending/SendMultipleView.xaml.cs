@@ -16,10 +16,14 @@ namespace Shared.Views.Sending
         public SendMultipleView(List<Header> headers, Header callingHeader, Page callingView)
         {
             InitializeComponent();
+            // The HeaderPanel row replaces the stock navigation bar, so it is hidden to avoid two
+            // title bars.
             NavigationPage.SetHasNavigationBar(this, false);
 
             // Navigation is passed here, after InitializeComponent, so the view model can push and
             // pop pages from this page.
+            // BindingContext is set last; the XAML bindings resolve against this view model once
+            // it is assigned.
             BindingContext = new SendMultipleViewModel(Navigation, headers, callingHeader, callingView);
         }
     }

@@ -239,6 +239,63 @@ namespace BELLABEX.Droid {
 			private Animator() {
 			}
 		}
+
+		/// <summary>
+		///  Drawable resources
+		/// </summary>
+		public partial class Drawable
+		{
+			
+			// aapt resource value: 0x7f090000
+			public const int icon = 2131296256;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		/// <summary>
+		///  Layout resources
+		/// </summary>
+		public partial class Layout
+		{
+			
+			// aapt resource value: 0x7f0a0000
+			public const int Tabbar = 2131361792;
+			
+			// aapt resource value: 0x7f0a0001
+			public const int Toolbar = 2131361793;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		/// <summary>
+		///  Style resources
+		/// </summary>
+		public partial class Style
+		{
+			
+			// aapt resource value: 0x7f0b0000
+			public const int MainTheme = 2131427328;
+			
+			// aapt resource value: 0x7f0b0001
+			public const int MainTheme_Base = 2131427329;
+			
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
+			}
+		}
 	}
 }
 #pragma warning restore 1591

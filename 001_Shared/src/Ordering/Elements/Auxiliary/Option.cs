@@ -99,6 +99,12 @@ namespace Shared.Ordering.Elements.Auxiliary
         /// </summary>
         [IgnoreAttribute]
         public List<OptionItem> OptionItems { get; set; }
+
+        /// <summary>
+        /// The legacy details the option was added to; not stored or serialized, as it points back.
+        /// </summary>
+        [IgnoreAttribute, JsonIgnore]
+        public Shared.Legacy.Objects.ItemDetail ItemDetail { get; set; }
     }
 
     /// <summary>

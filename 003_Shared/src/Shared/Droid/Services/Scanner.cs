@@ -6,7 +6,6 @@ using Android.Util;
 using Com.Honeywell.Aidc;
 using Shared.ServiceInterfaces;
 using Xamarin.Forms;
-using Shared.Controls.Contents;
 using Shared.Droid.Renderers._Revision;
 
 namespace Shared.Droid.Services

@@ -6,7 +6,6 @@ using Android.OS;
 using Com.Cipherlab.Barcode;
 using Com.Cipherlab.Barcode.Decoderparams;
 using Com.Cipherlab.Barcodebase;
-using Shared.Controls.Contents;
 using Double = System.Double;
 
 namespace Shared.Droid.Objects.Hardware

@@ -1,0 +1,85 @@
+using System.Linq;
+using Xamarin.Forms;
+using Shared.Ordering.Auxiliary;
+using Shared.Ordering.Containers;
+using Shared.Ordering.Headers;
+using Shared.Setup;
+using Shared.Views.Dashboards;
+using Shared.Views.Ordering.Factories;
+
+namespace Shared.Ordering.Helpers
+{
+    /// <summary>
+    /// Finds an open order of the same customer and type, for types that allow only one, so it is
+    /// reopened instead of a second one being created.
+    /// </summary>
+    public class OrderTypeHelper
+    {
+        private Customer customer;
+        private Type type;
+        private Settings settings;
+        private Order existing;
+
+        public bool ShowAlertBeforeNavigating { get; set; } = true;
+
+        /// <summary>
+        /// Treats every type as allowing only one order per customer.
+        /// </summary>
+        public bool ForceUseOnlyOne { get; set; }
+
+        public OrderTypeHelper(Customer customer, Type type, Settings settings)
+        {
+            this.customer = customer;
+            this.type = type;
+            this.settings = settings;
+        }
+
+        /// <summary>
+        /// False until both a customer and a type are chosen. Only unsent, undeleted orders count.
+        /// </summary>
+        public bool UseExisting()
+        {
+            if (customer == null || type == null || (!type.AllowOnlyOne && !ForceUseOnlyOne))
+            {
+                return false;
+            }
+
+            HeaderContainer.Populate(settings);
+
+            existing = HeaderContainer.All.OfType<Order>().FirstOrDefault(x => !x.Sent && !x.Deleted
+                && x.Customers.Any(c => c.Number == customer.Number)
+                && x.Types.Any(t => t.Key == type.Key && t.Value == type.Value));
+
+            return existing != null;
+        }
+
+        /// <summary>
+        /// Opens the order UseExisting found, on the dashboard when that is the home screen.
+        /// </summary>
+        public async void Navigate(INavigation navigation)
+        {
+            if (existing == null)
+            {
+                return;
+            }
+
+            if (ShowAlertBeforeNavigating)
+            {
+                await Application.Current.MainPage.DisplayAlert("Existing Order", "This customer already has an open order of this type, so it will be opened.", "Okay");
+            }
+
+            Page page;
+
+            if (new SettingsReader(settings).HomeScreen == "dashboard")
+            {
+                page = new OrderDashboardView(existing);
+            }
+            else
+            {
+                page = OrderViewFactory.Create(existing);
+            }
+
+            await navigation.PushAsync(page, false);
+        }
+    }
+}

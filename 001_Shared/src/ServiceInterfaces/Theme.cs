@@ -1,0 +1,8 @@
+namespace Shared.ServiceInterfaces
+{
+    public enum Theme
+    {
+        Light,
+        Dark
+    }
+}
