@@ -11,6 +11,7 @@ using Shared.Setup.Config;
 using Shared.Data;
 using Shared.Helpers.Assets;
 using Shared.ServiceInterfaces;
+using Shared.Helpers.Connectivity;
 using AirServices.DTO.Responses;
 using Shared.WebApi.Cache;
 using Shared.WebApi;

@@ -5,6 +5,7 @@ using AirServices.DTO.Responses;
 using Shared.Commands;
 using Shared.Data;
 using Shared.Helpers.Assets;
+using Shared.Helpers.Connectivity;
 using Shared.Legacy.Objects;
 using Shared.Ordering.Containers;
 using Shared.ServiceInterfaces;

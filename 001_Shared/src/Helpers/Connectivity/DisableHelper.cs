@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using Shared.Setup;
 using Shared.Views.Status;
 
-namespace Shared.Views
+namespace Shared.Helpers.Connectivity
 {
     /// <summary>
     /// Takes the app out of use when the server reports this device disabled.

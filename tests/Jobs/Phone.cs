@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using AndroidDevice;
+using Tests.WebApi;
+
+namespace Tests.Jobs
+{
+    /// <summary>
+    /// The app as a user runs it: BELLABEX.Droid's MainActivity on the device stand-in, in its own
+    /// process, against the server stand-in.
+    /// </summary>
+    public static class Phone
+    {
+        static readonly string app = Built("App");
+        static readonly string device = Built("Device");
+        static readonly object gate = new object();
+        static string activated;
+
+        static string Built(string key)
+        {
+            return typeof(Phone).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == key).Value;
+        }
+
+        public static string NewData()
+        {
+            return Directory.CreateTempSubdirectory("bellabex-").FullName;
+        }
+
+        public static Driver Start(ServerFixture server, string data = null, Action<DeviceOptions> setup = null)
+        {
+            var options = new DeviceOptions() { DataDir = data ?? NewData(), ServerUrl = server.Url };
+            setup?.Invoke(options);
+            return Driver.StartProcess(app, options, device);
+        }
+
+        /// <summary>
+        /// Activates through the app's own screens (supplier sco3, user 1001, PIN 1234, route
+        /// North) and waits for the home screen.
+        /// </summary>
+        public static void Activate(Driver phone)
+        {
+            phone.WaitFor("User ID");
+            phone.Send("type \"\" 1001");
+            phone.Send("enter");
+            phone.WaitFor("PIN");
+            phone.Send("type \"\" 1234");
+            phone.Send("enter");
+            phone.WaitFor("North");
+            phone.Send("tap North");
+            phone.WaitFor("page: HeaderView", 30000);
+        }
+
+        /// <summary>
+        /// A new data folder holding an activated device: activation runs once a test run, and
+        /// each caller gets its own copy of what it left.
+        /// </summary>
+        public static string ActivatedData(ServerFixture server)
+        {
+            lock (gate)
+            {
+                if (activated == null)
+                {
+                    var data = NewData();
+                    using (var phone = Start(server, data))
+                        Activate(phone);
+                    activated = data;
+                }
+                var copy = NewData();
+                foreach (var file in Directory.GetFiles(activated, "*", SearchOption.AllDirectories))
+                {
+                    var target = Path.Combine(copy, Path.GetRelativePath(activated, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
+                }
+                return copy;
+            }
+        }
+
+        /// <summary>An activated device started at its home screen.</summary>
+        public static Driver StartActivated(ServerFixture server, Action<DeviceOptions> setup = null)
+        {
+            var phone = Start(server, ActivatedData(server), setup);
+            phone.WaitFor("page: HeaderView", 30000);
+            return phone;
+        }
+    }
+}
