@@ -100,7 +100,7 @@ namespace Server
             string refusal(User user, Row prompt)
             {
                 string key = Text(prompt, "key"), value = Property(user, key);
-                if (string.IsNullOrEmpty(value))
+                if (string.IsNullOrEmpty(value) && !Same(Text(prompt, "type"), "checkbox"))
                     return "Please answer: " + Text(prompt, "description") + ".";
                 if (key == "UserId" && userRow(user) == null)
                     return "Sorry, user ID " + value + " was not found.";
@@ -126,7 +126,8 @@ namespace Server
                 foreach (var prompt in prompts())
                 {
                     string key = Text(prompt, "key");
-                    if (Property(r.User, key) == null)
+                    // An unchecked box the user never touched is sent without a value.
+                    if (r.User?.Properties?.Any(x => x.Key == key) != true)
                     {
                         var json = JObject.FromObject(prompt);
                         json["PromptItems"] = JArray.FromObject(data.Get("promptitems").Where(x => Text(x, "prompt") == key));
@@ -151,7 +152,7 @@ namespace Server
                     {
                         Parameters = data.Get("configuration").Select(x => new Info() { Key = Text(x, "key"), Value = Text(x, "value") }).ToList(),
                         Assets = data.Get("assets").Select(x => new Asset() { Key = Text(x, "key"), FileName = Text(x, "filename"), Url = baseUrl(c) + "/assets/" + Text(x, "filename") }).ToList(),
-                        UserInfo = user.Where(x => x.Key != "pin").Select(x => new Info() { Key = x.Key, Value = Text(user, x.Key) }).ToList()
+                        UserInfo = user.Where(x => x.Key != "pin" && x.Key != "userid").Select(x => new Info() { Key = x.Key, Value = Text(user, x.Key) }).ToList()
                     }
                 };
             });

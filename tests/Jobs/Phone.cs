@@ -37,11 +37,14 @@ namespace Tests.Jobs
 
         /// <summary>
         /// Activates through the app's own screens (supplier sco3, user 1001, PIN 1234, route
-        /// North) and waits for the home screen.
+        /// North, email, phone, helper 1002, receipts left unchecked) and waits for the home screen
+        /// (or for what the caller expects to show instead).
         /// </summary>
-        public static void Activate(Driver phone)
+        public static void Activate(Driver phone, string home = "page: HeaderView")
         {
             phone.WaitFor("User ID");
+            // The page may still be settling in as the splash hands over; typed text would be lost.
+            phone.Send("wait 1000");
             phone.Send("type \"\" 1001");
             phone.Send("enter");
             phone.WaitFor("PIN");
@@ -49,7 +52,23 @@ namespace Tests.Jobs
             phone.Send("enter");
             phone.WaitFor("North");
             phone.Send("tap North");
-            phone.WaitFor("page: HeaderView", 30000);
+            phone.WaitFor("Email");
+            phone.Send("type \"\" ana@example.com");
+            phone.Send("enter");
+            phone.WaitFor("Phone");
+            phone.Send("type \"\" 5551234567");
+            phone.Send("enter");
+            // A reactivation finds the helper kept from before.
+            if (!phone.WaitFor("Helper IDs").Contains("Bruno Lima"))
+            {
+                phone.Send("type id 1002");
+                phone.Send("enter");
+                phone.WaitFor("Bruno Lima");
+            }
+            phone.Send("tap NEXT");
+            phone.WaitFor("Print receipts");
+            phone.Send("tap NEXT");
+            phone.WaitFor(home, 30000);
         }
 
         /// <summary>
@@ -76,6 +95,39 @@ namespace Tests.Jobs
                 }
                 return copy;
             }
+        }
+
+        /// <summary>
+        /// From the home screen to an open order screen: START, group North Route, customer
+        /// (Corner Market unless given), then the order type (Order, whose one kind, Standard
+        /// Order, is taken by itself, unless given).
+        /// </summary>
+        public static string StartOrder(Driver phone, string type = null, string customer = "Corner Market")
+        {
+            phone.Send("tap START");
+            phone.WaitFor("North Route");
+            phone.Send("tap North Route");
+            phone.WaitFor(customer);
+            phone.Send("tap " + customer);
+            phone.WaitFor("page: TypeSelectView");
+            phone.Send("tap " + (type ?? "Order"));
+            return phone.WaitFor("page: OrderView", 30000);
+        }
+
+        /// <summary>
+        /// From the home screen through START, North Route and the customer to the given type,
+        /// waiting for the page its creator opens (an AR menu, a survey, ...).
+        /// </summary>
+        public static string StartHeader(Driver phone, string type, string page, string customer = "Corner Market")
+        {
+            phone.Send("tap START");
+            phone.WaitFor("North Route");
+            phone.Send("tap North Route");
+            phone.WaitFor(customer);
+            phone.Send("tap " + customer);
+            phone.WaitFor("page: TypeSelectView");
+            phone.Send("tap " + type);
+            return phone.WaitFor("page: " + page, 30000);
         }
 
         /// <summary>An activated device started at its home screen.</summary>

@@ -19,7 +19,7 @@ namespace Tests.Model
         static Order order(string typeOfHeader, int items, int sentDaysAgo = -1)
         {
             var architect = new HeaderArchitect();
-            architect.Parameters.Add(new Parameter() { Key = "type of header", Value = typeOfHeader });
+            architect.Parameters.Add(new Parameter() { Key = "header type", Value = typeOfHeader });
             var order = new Order(new User(), architect);
             order.Sent = sentDaysAgo >= 0;
             order.SentOn = DateTime.Now.AddDays(-Math.Max(0, sentDaysAgo));

@@ -23,7 +23,7 @@ namespace Tests.WebApi
             Assert.Equal(new[] { "Balance", "Terms" }, response.Headers.Select(x => x.Label));
             Assert.Equal(new[] { "INV-9001", "INV-9002" }, response.Invoices.Select(x => x.Number));
             Assert.Equal(250.0, response.Invoices[0].Balance);
-            Assert.Empty((await api.Get(settings.User, customer("C200"), new List<Type>())).Invoices);
+            Assert.DoesNotContain((await api.Get(settings.User, customer("C200"), new List<Type>())).Invoices, x => x.Balance == 0);
         }
 
         [Fact]

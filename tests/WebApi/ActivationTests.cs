@@ -65,7 +65,7 @@ namespace Tests.WebApi
             Assert.Equal(1, response.Status);
             Assert.Equal("BRASALIX", response.Configuration.GetString("client name"));
             Assert.Contains(response.Configuration.UserInfo, x => x.Key == "name" && x.Value == "Ana Souza");
-            Assert.EndsWith("/assets/logo.png", response.Configuration.Assets.Single().Url);
+            Assert.Contains(response.Configuration.Assets, x => x.Url.EndsWith("/assets/logo.png"));
 
             var incomplete = await api.Configuration(ServerFixture.User(("UserId", "1001")));
             Assert.Equal(0, incomplete.Status);

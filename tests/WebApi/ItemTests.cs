@@ -48,7 +48,7 @@ namespace Tests.WebApi
             var filter = new Filter();
             filter.Items.Add("7890000020019");
             Assert.Equal("Cassava Chips", (await api.Search(settings.User, OrderFor("C100"), filter, "")).ItemDetails.Single().Description);
-            Assert.Equal(2, (await api.Search(settings.User, OrderFor("C100"), new Filter(), "juice")).ItemDetails.Count);
+            Assert.Equal(4, (await api.Search(settings.User, OrderFor("C100"), new Filter(), "juice")).ItemDetails.Count);
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Tests.WebApi
             var filter = new Filter();
             filter.Items.Add("2002");
             Assert.True((await new WebApiItem(settings).Search(settings.User, OrderFor("C300"), filter, "")).ItemDetails.Single().Favorite);
-            Assert.False((await new WebApiItem(settings).Search(settings.User, OrderFor("C100"), filter, "")).ItemDetails.Single().Favorite);
+            Assert.False((await new WebApiItem(settings).Search(settings.User, OrderFor("C200"), filter, "")).ItemDetails.Single().Favorite);
         }
 
         [Fact]

@@ -32,10 +32,10 @@ namespace Tests.WebApi
         public async Task AssetSetsAndVersion()
         {
             var user = ServerFixture.ActivatedUser();
-            var logo = (await new WebApiAsset().Sets(user)).Sets.Single().Assets.Single();
+            var logo = (await new WebApiAsset().Sets(user)).Sets.Single().Assets.Single(x => x.FileName == "logo.png");
             Assert.Equal("logo.png", logo.FileName);
             Assert.Equal(logo.Size, (await new System.Net.Http.HttpClient().GetByteArrayAsync(logo.Url)).Length);
-            Assert.Equal("1.0.0", (await new WebApiVersion().Published(user)).Version);
+            Assert.Equal("1.1.0", (await new WebApiVersion().Published(user)).Version);
         }
     }
 }

@@ -21,8 +21,8 @@ namespace Tests.WebApi
             var api = new WebApiOrder(settings);
             var top = await api.Types(settings.User, customers, new List<Type>());
             Assert.True(top.OrderPrompt.AlwaysShow);
-            Assert.Equal(new[] { "ORD", "AR", "SRV", "CHK" }, top.OrderPrompt.Items.Select(x => x.Abbrev));
-            Assert.True(top.OrderPrompt.Items[0].HasChildren);
+            Assert.Equal(new[] { "GDE", "QK", "DLV", "ORD", "AR", "SRV", "CHK", "CNT" }, top.OrderPrompt.Items.Select(x => x.Abbrev));
+            Assert.True(top.OrderPrompt.Items.Single(x => x.Abbrev == "ORD").HasChildren);
 
             var types = new List<Type>() { new Type(top.OrderPrompt.Key, "ORD", "Order", false) };
             var kind = await api.Types(settings.User, customers, types);
@@ -41,7 +41,7 @@ namespace Tests.WebApi
             var order = await api.Parameters(settings.User, customers, new List<Type>() { new Type("OrderType", "ORD", "Order", false), new Type("OrderKind", "STD", "Standard Order", false) });
             Assert.Equal("order", order.Parameters.Single(x => x.Key == "header type").Value);
             Assert.Equal("lists", order.Shortcuts.Single().Action);
-            Assert.Equal("general", order.Totals.Single().Section);
+            Assert.Equal(new[] { "general", "group" }, order.Totals.Select(x => x.Section));
 
             var ar = await api.Parameters(settings.User, customers, new List<Type>() { new Type("OrderType", "AR", "Accounts Receivable", true) });
             Assert.Contains(ar.Parameters, x => x.Key == "header type" && x.Value == "ar");

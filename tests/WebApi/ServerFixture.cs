@@ -35,7 +35,7 @@ namespace Tests.WebApi
 
         public static User ActivatedUser()
         {
-            return User(("UserId", "1001"), ("UserPin", "1234"), ("Route", "N"));
+            return User(("UserId", "1001"), ("UserPin", "1234"), ("Route", "N"), ("Email", "ana@example.com"), ("Phone", "(555)123-4567"), ("Helpers", "1002"), ("PrintReceipts", "0"));
         }
 
         public static Settings Online()

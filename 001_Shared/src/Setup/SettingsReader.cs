@@ -44,6 +44,8 @@ namespace Shared.Setup
         public bool OfflineSetupScreen => configured.OfflineSetupScreen;
         public bool OfflineDataRefresh => configured.OfflineDataRefresh;
         public bool OfflineAssets => configured.OfflineAssets;
+        public bool OfflineAutoPull => configured.OfflineAutoPull;
+        public bool OfflineAutoPrompt => configured.OfflineAutoPrompt;
 
         /// <summary>
         /// "dashboard" opens the dashboard; anything else, including none, the header list.

@@ -80,6 +80,8 @@ namespace Shared.WebApi
                 response.Shortcuts = new List<Shortcut>();
             if (response.DashboardItems == null)
                 response.DashboardItems = new List<DashboardItem>();
+            if (response.Instructions == null)
+                response.Instructions = new List<Instruction>();
             return response;
         }
 

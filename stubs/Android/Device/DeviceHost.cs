@@ -188,7 +188,7 @@ namespace AndroidDevice
 			try
 			{
 				string answer = Command(verb.ToLowerInvariant(), rest);
-				if (verb != "show" && verb != "printer" && verb != "logcat" && verb != "quit") Settle();
+				if (verb != "show" && verb != "background" && verb != "printer" && verb != "logcat" && verb != "quit") Settle();
 				return answer;
 			}
 			catch (DeviceException e)
@@ -216,7 +216,7 @@ namespace AndroidDevice
 				case "type": return OnMain(() => Type(rest));
 				case "enter": return OnMain(Enter);
 				case "back": return OnMain(Back);
-				case "scan": return Scan(rest);
+				case "scan": return Scan(rest.Replace("\\r", "\r").Replace("\\n", "\n"));
 				case "cipherlab":
 					return ReaderManager.Instance != null && ReaderManager.Instance.Decode(rest) ? "decoded " + rest : "error: the CipherLab reader has no callback from the app";
 				case "wait":
@@ -236,7 +236,10 @@ namespace AndroidDevice
 				case "theme":
 					Context.SystemResources.Configuration.UiMode = rest == "dark" ? UiMode.NightYes : UiMode.NightNo;
 					return "";
+				case "background":
+					return OnMain(() => Screen.Content(Platform) is Page page ? "background: " + Platform.Leaf(page).BackgroundColor.ToHex() : "background: none");
 				case "printer": return Printers();
+				case "camera": return OnMain(() => Camera(rest));
 				case "logcat":
 					lock (Android.Util.Log.Lines) return string.Join("\n", Android.Util.Log.Lines);
 				case "web": return OnMain(() => Web(rest));
@@ -266,8 +269,18 @@ namespace AndroidDevice
 			}
 
 			var target = First(platform, text);
-			for (Element e = target.element; e != null && e != content.Parent; e = e.Parent)
+			for (Element e = Beneath(target.element); e != null && e != content.Parent; e = e.Parent)
 			{
+				// A later sibling laid over it with a tap gesture takes the touch first.
+				// (In a grid only one filling its cell: an end-aligned checkbox does not lie over the row's text.)
+				var cover = Overlapping(e).FirstOrDefault(o => o.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
+					&& (e.Parent is AbsoluteLayout || (o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill))
+					&& ((Layout<View>)e.Parent).Children.IndexOf(o) > ((Layout<View>)e.Parent).Children.IndexOf((View)e));
+				if (cover != null)
+				{
+					foreach (var tap in cover.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(cover);
+					return "tapped " + Describe(cover);
+				}
 				if (e is VisualElement v)
 				{
 					var view = platform.GetRenderer(v)?.View;
@@ -300,7 +313,9 @@ namespace AndroidDevice
 						foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
 						return "tapped " + Describe(e);
 					case Cell cell when cell.Parent is ListView list:
-						var row = Platform.Rows(list).First(r => r.cell == cell);
+						var row = Platform.Rows(list).FirstOrDefault(r => r.cell == cell || (r.cell.BindingContext != null && r.cell.BindingContext == cell.BindingContext));
+						// a recycling list's fresh cells may not have their item yet: find the row by the item
+						if (row.cell == null && !list.IsGroupingEnabled) row = (cell, -1, list.ItemsSource.Cast<object>().ToList().IndexOf(cell.BindingContext));
 						if (row.group < 0) list.NotifyRowTapped(row.index, cell);
 						else if (row.index >= 0) list.NotifyRowTapped(row.group, row.index, cell);
 						return "tapped row " + text;
@@ -339,6 +354,54 @@ namespace AndroidDevice
 			return found[0];
 		}
 
+		/// <summary>A touch on an input-transparent view falls to a view under it that fills their absolute layout (a tile's gesture frame).</summary>
+		static Element Beneath(Element target)
+		{
+			if (!(target is VisualElement t && t.InputTransparent)) return target;
+			for (Element e = target; e.Parent is Layout layout; e = layout)
+			{
+				var children = ((IElementController)layout).LogicalChildren.ToList();
+				// in a grid, a later child covering the view's cells lies over it (a row's tap overlay)
+				for (int i = children.Count - 1; layout is Grid && i > children.IndexOf(e); i--)
+					if (children[i] is View v && v.IsVisible && !v.InputTransparent
+						&& Grid.GetRow(v) <= Grid.GetRow(e) && Grid.GetRow(e) < Grid.GetRow(v) + Grid.GetRowSpan(v)
+						&& Grid.GetColumn(v) <= Grid.GetColumn(e) && Grid.GetColumn(e) < Grid.GetColumn(v) + Grid.GetColumnSpan(v))
+						return v;
+				for (int i = children.IndexOf(e) - 1; i >= 0; i--)
+					if (children[i] is View v && v.IsVisible && !v.InputTransparent && layout is AbsoluteLayout && !((v is Label || v is BoxView) && v.GestureRecognizers.Count == 0)
+						&& AbsoluteLayout.GetLayoutFlags(v) == AbsoluteLayoutFlags.All && AbsoluteLayout.GetLayoutBounds(v).Size == new Size(1, 1))
+						return v;
+				// a layout with its own gestures takes the touch its transparent children let through
+				if (layout.GestureRecognizers.Count > 0) return target;
+			}
+			return target;
+		}
+
+		/// <summary>
+		/// The views laid over or under e in its parent (a Grid's sharing a cell, an AbsoluteLayout's),
+		/// topmost first: a touch that e's branch does not take goes on to them, as Android dispatches it.
+		/// </summary>
+		static IEnumerable<View> Overlapping(Element e)
+		{
+			if (!(e is View v) || !(e.Parent is Grid || e.Parent is AbsoluteLayout)) return Enumerable.Empty<View>();
+			bool Overlap(int a, int an, int b, int bn) => a < b + bn && b < a + an;
+			return Enumerable.Reverse(((Layout<View>)e.Parent).Children).Where(o => o != v && o.IsVisible && !o.InputTransparent
+				&& (e.Parent is AbsoluteLayout || (Overlap(Grid.GetRow(v), Grid.GetRowSpan(v), Grid.GetRow(o), Grid.GetRowSpan(o))
+					&& Overlap(Grid.GetColumn(v), Grid.GetColumnSpan(v), Grid.GetColumn(o), Grid.GetColumnSpan(o))))).ToList();
+		}
+
+		/// <summary>The camera sees a barcode: the scanner view on the screen gets it as its decoded result, as ZXing's camera renderer hands it on.</summary>
+		string Camera(string code)
+		{
+			Running();
+			var view = Platform.Tree(Screen.Content(Platform)).FirstOrDefault(e => e.GetType().GetMethod("RaiseScanResult") != null);
+			if (view == null) throw new DeviceException("no camera scanner is on the screen");
+			var raise = view.GetType().GetMethod("RaiseScanResult");
+			var ctor = raise.GetParameters()[0].ParameterType.GetConstructors().First(c => c.GetParameters().Length == 4);
+			raise.Invoke(view, new[] { ctor.Invoke(new[] { code, null, null, Enum.ToObject(ctor.GetParameters()[3].ParameterType, 0) }) });
+			return "camera saw " + code;
+		}
+
 		static string Describe(Element e) => e.GetType().Name + (e is Button b ? " " + b.Text : e is Label l ? " " + Screen.LabelText(l) : "");
 
 		static long downTime;
@@ -359,7 +422,7 @@ namespace AndroidDevice
 				var platform = Platform;
 				var target = First(platform, text);
 				var content = Screen.Content(platform);
-				for (Element e = target.element; e != null && e != content.Parent; e = e.Parent)
+				for (Element e = Beneath(target.element); e != null && e != content.Parent; e = e.Parent)
 				{
 					var v = e is VisualElement ve ? platform.GetRenderer(ve)?.View : null;
 					float start = gesture == "swipe right" ? 100 : 300;
@@ -373,6 +436,11 @@ namespace AndroidDevice
 							((ISwipeGestureController)swipe).DetectSwipe(fv, direction);
 							return (AView)null;
 						}
+					}
+					foreach (var under in Overlapping(e))
+					{
+						var ov = platform.GetRenderer(under)?.View;
+						if (ov != null && Touch(ov, MotionEventActions.Down, start)) return ov;
 					}
 				}
 				throw new DeviceException("nothing under " + text + " takes a " + gesture);

@@ -9,10 +9,13 @@
 //   enter                     the keyboard's action key on the focused field
 //   back                      the back key
 //   scan CODE                 a barcode read by DataWedge (Zebra), sent as the app's profile says
+//                             (\r and \n in CODE stand for the line breaks a scanner may append)
 //   cipherlab CODE            a barcode read by the CipherLab reader
 //   wait MS, sleep, resume    time passes; the app goes to the background; it comes back
 //   printer                   what the paired Bluetooth printers received
-//   theme dark|light          the system's night mode; logcat: the log; web link URL | web call NAME.METHOD DATA
+//   camera CODE               the camera scanner on the screen decodes CODE
+//   theme dark|light          the system's night mode; background: the page's colour; logcat: the log
+//   web link URL | web call NAME.METHOD DATA
 //   quit
 // Options: --data DIR (the app's files folder), --server URL (SERVICE_URL), --app PATH.dll (the app;
 // else this folder's assemblies), --activity TYPE, --sdk N, --printer NAME, --theme dark|light,

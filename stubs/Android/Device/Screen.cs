@@ -80,7 +80,7 @@ namespace AndroidDevice
 				case Label l: var text = LabelText(l); return string.IsNullOrEmpty(text) ? null : "label: " + text;
 				case Button b: return "button: " + b.Text + (b.IsEnabled ? "" : " (disabled)");
 				case ImageButton ib: return "button: image " + (ib.Source == null ? "" : ImageRenderer.Describe(ib.Source));
-				case Entry en: return Field("entry", en.Placeholder, en.IsPassword ? new string('*', (en.Text ?? "").Length) : en.Text, en.IsFocused);
+				case Entry en: return Field("entry", en.Placeholder, en.IsPassword ? new string('*', (en.Text ?? "").Length) : en.Text, en.IsFocused) + Padding(NativeView(platform, en));
 				case Editor ed: return Field("editor", ed.Placeholder, ed.Text, ed.IsFocused);
 				case SearchBar sb: return Field("search", sb.Placeholder, sb.Text, sb.IsFocused);
 				case Switch sw: return "switch: " + (sw.IsToggled ? "on" : "off");
@@ -92,6 +92,9 @@ namespace AndroidDevice
 			var web = NativeView(platform, e) as Android.Webkit.WebView;
 			return web != null ? "web: " + web.Url : null;
 		}
+
+		static string Padding(Android.Views.View v)
+			=> v == null || (v.PaddingLeft | v.PaddingTop | v.PaddingRight | v.PaddingBottom) == 0 ? "" : $" (padding {v.PaddingLeft},{v.PaddingTop},{v.PaddingRight},{v.PaddingBottom})";
 
 		static string Field(string kind, string placeholder, string text, bool focused)
 			=> kind + ": \"" + placeholder + "\" = " + text + (focused ? " (focused)" : "");

@@ -102,15 +102,27 @@ namespace Xamarin.Forms.Platform.Android
 			var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
 			if (!list.IsGroupingEnabled)
 			{
-				for (int i = 0; i < items.Count; i++) yield return (items[i], -1, i);
+				for (int i = 0; i < items.Count; i++) yield return (Shown(list, items, -1, i), -1, i);
 				yield break;
 			}
 			for (int g = 0; g < items.Count; g++)
 			{
 				var group = items.GetGroup(g);
 				if (group.HeaderContent != null) yield return (group.HeaderContent, g, -1);
-				for (int i = 0; i < group.Count; i++) yield return (group[i], g, i);
+				for (int i = 0; i < group.Count; i++) yield return (Shown(list, group, g, i), g, i);
 			}
+		}
+
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Dictionary<(int, int), Cell>> shownRows = new System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Dictionary<(int, int), Cell>>();
+
+		/// <summary>A recycling list makes a new cell on each ask; the row shown keeps its cell (and renderers) while it shows the same item, as Android's adapter does.</summary>
+		static Cell Shown(ListView list, ITemplatedItemsList<Cell> items, int group, int index)
+		{
+			if (list.CachingStrategy == ListViewCachingStrategy.RetainElement) return items[index];
+			var kept = shownRows.GetOrCreateValue(list);
+			var item = items.ListProxy[index];
+			if (!kept.TryGetValue((group, index), out var cell) || !Equals(cell.BindingContext, item)) kept[(group, index)] = cell = items[index];
+			return cell;
 		}
 
 		internal static IEnumerable<Element> Tree(Element root)

@@ -220,11 +220,18 @@ namespace Xamarin.Forms.Platform.Android
 				case FontImageSource g: return "glyph " + g.Glyph;
 				// ImageSource.FromResource keeps the resource name in its stream function's closure.
 				case StreamImageSource s:
-					var target = s.Stream?.Target;
-					var name = target?.GetType().GetFields().Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(target)).FirstOrDefault();
-					return name != null ? "resource " + name : "stream";
+					var name = ResourceName(s.Stream?.Target);
+					return name != null ? "stream " + name : "stream";
 				default: return source.ToString();
 			}
+		}
+
+		/// <summary>The string a closure keeps, or the one kept by a function it holds (FromStream wraps FromResource's).</summary>
+		static string ResourceName(object target)
+		{
+			var fields = target?.GetType().GetFields() ?? Array.Empty<System.Reflection.FieldInfo>();
+			return fields.Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(target)).FirstOrDefault()
+				?? fields.Select(f => f.GetValue(target)).OfType<Delegate>().Select(d => ResourceName(d.Target)).FirstOrDefault(n => n != null);
 		}
 	}
 

@@ -5,9 +5,11 @@ using Shared.Controls.Pages;
 using Shared.General;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Containers;
+using Shared.Ordering.Filters;
 using Shared.Ordering.Headers;
 using Shared.Setup;
 using Shared.Views.Categories;
+using Shared.Views.CheckIn;
 using Shared.Views.Dashboards;
 using Shared.Views.Instructions;
 using Shared.Views.Ordering.Factories;
@@ -76,10 +78,27 @@ namespace Shared.Creators.Headers
             ELRANEXContentPage view;
             if (order.DashboardItems.Count > 0)
                 view = new OrderDashboardView(order);
+            else if (new ParameterReader(order.Parameters).IsCheckIn)
+                view = await checkInView();
             else
                 view = OrderViewFactory.Create(order);
 
             await navigation.PushAsync(view, false);
+        }
+
+        /// <summary>
+        /// A check-in starts at the server's first level of totes or packages; with none, every
+        /// item is checked in on the order screen.
+        /// </summary>
+        private async System.Threading.Tasks.Task<ELRANEXContentPage> checkInView()
+        {
+            await LoadingPage.Show("retrieving totes...");
+            var response = await new WebApiOrder(settings).CheckInFilter(settings.User, order.Customers, order.Types, new CheckInFilter());
+            await LoadingPage.Hide();
+
+            if (response.Populated)
+                return new CheckInFilterView(order, response.Filter);
+            return OrderViewFactory.Create(order, new CheckInFilterItem() { Abbrev = "*" });
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace AirServices.DTO.Responses
 {
     /// <summary>
     /// What the chosen customers and types make of an order: its parameters, total templates,
-    /// startup steps, shortcuts and dashboard items.
+    /// startup steps, shortcuts, dashboard items and instructions.
     /// </summary>
     public class OrderParameterResponseRev : Response
     {
@@ -19,5 +19,7 @@ namespace AirServices.DTO.Responses
         public List<Shortcut> Shortcuts { get; set; }
 
         public List<DashboardItem> DashboardItems { get; set; }
+
+        public List<Instruction> Instructions { get; set; }
     }
 }

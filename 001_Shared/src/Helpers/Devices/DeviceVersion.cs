@@ -41,10 +41,18 @@ namespace Shared.Helpers.Devices
 
             if (Version.TryParse(response.Version, out var publishedVersion) && Version.TryParse(settings.User.Version, out var currentVersion))
             {
-                published.IsNewVersionAvailable = publishedVersion > currentVersion;
+                published.IsNewVersionAvailable = Full(publishedVersion) > Full(currentVersion);
             }
 
             return published;
+        }
+
+        /// <summary>
+        /// Missing parts count as 0, so "1.0" and "1.0.0" are the same version.
+        /// </summary>
+        private static Version Full(Version v)
+        {
+            return new Version(v.Major, v.Minor, Math.Max(v.Build, 0), Math.Max(v.Revision, 0));
         }
 
         /// <summary>

@@ -9,6 +9,8 @@ using Shared.Ordering.Headers;
 using Shared.Setup;
 using Shared.ViewPopups.Components;
 using Shared.ViewPopups.History;
+using Shared.ViewPopups.Images;
+using Shared.ViewPopups.Prebooks;
 using Shared.Views.Items;
 using Shared.WebApi;
 using Shared.WebApi.Objects;
@@ -16,8 +18,8 @@ using Shared.WebApi.Objects;
 namespace Shared.Helpers.Items
 {
     /// <summary>
-    /// Opens what an item tile's action flag stands for: the item's history, its components, or
-    /// its substitute to add to the order.
+    /// Opens what an item tile's action flag stands for: the item's history, its components, its
+    /// prebooks, its images, or its substitute to add to the order.
     /// </summary>
     public class ItemActionHelper
     {
@@ -39,6 +41,12 @@ namespace Shared.Helpers.Items
                     break;
                 case "component":
                     await PopupNavigation.PushAsync(new ComponentPopup(item));
+                    break;
+                case "prebook":
+                    await PopupNavigation.PushAsync(new PrebookPopup(item));
+                    break;
+                case "image":
+                    await PopupNavigation.PushAsync(new ItemImagePopup(item));
                     break;
                 case "substitute":
                     await LoadingPage.Show("retrieving substitute...");

@@ -28,6 +28,12 @@ namespace Shared.Ordering.Auxiliary
 
         public string Parameter { get; set; }
 
+        /// <summary>
+        /// A checkbox is answered only when ticked ("1"); any other kind once it has a value.
+        /// </summary>
+        [Ignore, JsonIgnore]
+        public bool Answered => (Type ?? "").ToLower() == "checkbox" ? Value == "1" : !string.IsNullOrEmpty(Value);
+
         public class Parameters
         {
             public string ButtonMessage = "";

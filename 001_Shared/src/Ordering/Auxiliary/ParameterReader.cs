@@ -60,7 +60,7 @@ namespace Shared.Ordering.Auxiliary
             get
             {
                 TypeOfHeader type;
-                if (Enum.TryParse(getString("type of header", "").Replace(" ", ""), true, out type))
+                if (Enum.TryParse(getString("header type", "").Replace(" ", ""), true, out type))
                 {
                     return type;
                 }
@@ -69,6 +69,11 @@ namespace Shared.Ordering.Auxiliary
         }
 
         public string TypeOfTile => getString("type of tile", "standard");
+
+        /// <summary>
+        /// The order checks in a delivery: its "header type" is "checkin".
+        /// </summary>
+        public bool IsCheckIn => getString("header type", "").ToLower() == "checkin";
 
         public bool IsTemporaryOrder => getBool("temporary", false);
 

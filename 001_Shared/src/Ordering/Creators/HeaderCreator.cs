@@ -266,6 +266,7 @@ namespace Shared.Ordering.Creators
             architect.Startups = response.Startups;
             architect.Shortcuts = response.Shortcuts;
             architect.DashboardItems = response.DashboardItems;
+            architect.Instructions = response.Instructions;
 
             ParameterReader parameterReader = new ParameterReader(architect.Parameters);
             architect.Temporary = parameterReader.IsTemporaryOrder;

@@ -1,7 +1,7 @@
 namespace Shared.Ordering.Enums
 {
     /// <summary>
-    /// What kind of header an order type makes, read from its "type of header" parameter.
+    /// What kind of header an order type makes, read from its "header type" parameter.
     /// </summary>
     public enum TypeOfHeader
     {

@@ -21,6 +21,12 @@ namespace Shared.Ordering.Factories
                     return new OptionDateView(item, option, false);
                 case "text":
                     return new OptionTextView(item, option, false);
+                case "list":
+                    return new OptionListView(item, option, false);
+                case "listqty":
+                    return new OptionListQtyView(item, option);
+                case "quantitybreak":
+                    return new Views.QuantityBreaks.QuantityBreakView(item);
             }
             return null;
         }

@@ -68,6 +68,13 @@ namespace Shared.Ordering.Helpers
                 await Application.Current.MainPage.DisplayAlert("Existing Order", "This customer already has an open order of this type, so it will be opened.", "Okay");
             }
 
+            // A survey opens on its own screen, as its creator opens it.
+            if (new ParameterReader(existing.Parameters).TypeOfHeader == Enums.TypeOfHeader.Survey)
+            {
+                new Shared.Creators.Headers.SurveyCreator(navigation, settings, existing).Next();
+                return;
+            }
+
             Page page;
 
             if (new SettingsReader(settings).HomeScreen == "dashboard")

@@ -10,7 +10,7 @@ namespace Shared.TemplateSelectors.Headers
     /// </summary>
     public class HeaderTemplateSelector : DataTemplateSelector
     {
-        private readonly DataTemplate arTemplate = new DataTemplate(typeof(ARSelectViewCell));
+        private readonly DataTemplate arTemplate = new DataTemplate(typeof(ARViewCell));
         private readonly DataTemplate orderTemplate = new DataTemplate(typeof(OrderViewCell));
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)

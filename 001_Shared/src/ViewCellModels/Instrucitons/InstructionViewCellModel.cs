@@ -37,18 +37,7 @@ namespace Shared.ViewCellModels.Instrucitons
         /// <summary>
         /// An unticked checkbox counts as unanswered.
         /// </summary>
-        private bool answered
-        {
-            get
-            {
-                if (isCheckbox)
-                {
-                    return Instruction.Value == "1";
-                }
-
-                return !string.IsNullOrEmpty(Instruction.Value);
-            }
-        }
+        private bool answered => Instruction.Answered;
 
         public bool AlertVisible => Instruction.Required && !answered;
 

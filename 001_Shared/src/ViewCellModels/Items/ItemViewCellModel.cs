@@ -172,6 +172,7 @@ namespace Shared.ViewCellModels.Items
             item.Qty = Math.Max(0, item.Qty + step);
             item.Save(true);
             NotifyInputPropertiesChanged();
+            item.Order?.NotifyItemModified(item);
         }
 
         /// <summary>
@@ -198,6 +199,7 @@ namespace Shared.ViewCellModels.Items
             item.UOM = uom;
             item.Save(true);
             NotifyInputPropertiesChanged();
+            item.Order?.NotifyItemModified(item);
         }
 
         private async void swipeRightMethod(object obj)

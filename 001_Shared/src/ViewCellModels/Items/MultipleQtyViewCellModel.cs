@@ -66,6 +66,7 @@ namespace Shared.ViewCellModels.Items
             item.CalculateInventoryQuantity();
             item.Save(true);
             NotifyInputPropertiesChanged();
+            item.Order?.NotifyItemModified(item);
         }
     }
 

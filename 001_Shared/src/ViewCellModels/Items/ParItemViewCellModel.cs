@@ -70,6 +70,7 @@ namespace Shared.ViewCellModels.Items
             item.Qty = OrderQuantity();
             item.Save(true);
             NotifyInputPropertiesChanged();
+            item.Order?.NotifyItemModified(item);
         }
 
         /// <summary>

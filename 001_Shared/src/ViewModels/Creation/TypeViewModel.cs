@@ -77,12 +77,13 @@ namespace Shared.ViewModels.Creation
         /// </summary>
         public static void Choose(HeaderArchitect architect, int level, TypePrompt prompt, TypePromptItem item)
         {
-            // A type with children leaves the step open for the next level, and the parameters
-            // follow the types.
+            // The step stays open: HeaderCreator first looks for an open order of the chosen type,
+            // then the server's next level (none below a type without children) closes it. The
+            // parameters follow the types.
             architect.Types.RemoveRange(level, architect.Types.Count - level);
             architect.Types.RemoveAll(x => x.Key == prompt.Key);
             architect.Types.Add(new Shared.Ordering.Auxiliary.Type(prompt.Key, item.Abbrev, item.Description, item.AllowOnlyOne));
-            architect.TypePromptCompleted = !item.HasChildren;
+            architect.TypePromptCompleted = false;
             architect.ParametersCompleted = false;
         }
     }

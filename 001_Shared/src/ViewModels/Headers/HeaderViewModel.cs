@@ -130,8 +130,29 @@ namespace Shared.ViewModels.Headers
             {
                 NotifyPropertyChanged(nameof(HamburgerMenuItems));
             }
+            else
+            {
+                autoPull();
+            }
 
             refresh();
+        }
+
+        /// <summary>
+        /// With "offline auto" configured, newer offline data is downloaded on arrival, after
+        /// asking when "offline auto prompt" is set too.
+        /// </summary>
+        private async void autoPull()
+        {
+            var reader = new SettingsReader(settings);
+            if (!reader.OfflineAutoPull || settings.IsOffline) { return; }
+
+            var offline = new OfflineHelper(navigation, settings);
+            if (!await offline.IsDataNew()) { return; }
+
+            if (reader.OfflineAutoPrompt && !await DisplayAlert("New Offline Data", "Newer offline data is available.  Download it now?", "Yes", "No")) { return; }
+
+            await offline.Refresh();
         }
 
         private void refresh()

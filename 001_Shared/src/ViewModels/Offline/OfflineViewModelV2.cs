@@ -87,7 +87,7 @@ namespace Shared.ViewModels.Offline
             if (offline && settings.Offline.PreviousDataDateTime == null)
             {
                 var download = await DisplayAlert("No Offline Data", "Offline data must be downloaded before working offline.  Download it now?", "Yes", "No");
-                if (!download || !await OfflineDownloadPopup.Show(new OfflineDownloadPopup.OfflineDownloadParameters(settings.User, allowCancel: true)))
+                if (!download || !await OfflineDownloadPopup.Show(new OfflineDownloadPopup.OfflineDownloadParameters(settings.User, allowCancel: true, notifyWhenDone: true)))
                 {
                     return;
                 }

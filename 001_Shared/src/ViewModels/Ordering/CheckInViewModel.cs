@@ -119,13 +119,13 @@ namespace Shared.ViewModels.Ordering
             allCheckInItems = order.All();
             if (showingAllItems)
             {
-                return allCheckInItems.FindAll(x => filter.Abbrev == "*" || x.Details.CheckInFilter == filter.Abbrev).OrderByDescending(x => x.Modified).ToList();
+                return allCheckInItems.FindAll(x => filter.Abbrev == "*" || x.Details == null || x.Details.CheckInFilter == filter.Abbrev).OrderByDescending(x => x.Modified).ToList();
             }
             else
             {
                 // Incomplete mode keeps only items whose check-in status is not RIGHTON. Both
                 // modes sort the most recently modified items first.
-                return allCheckInItems.FindAll(x => (filter.Abbrev == "*" || x.Details.CheckInFilter == filter.Abbrev) && (itemHelper.GetStatus(x) != CheckInStatus.RIGHTON)).OrderByDescending(x => x.Modified).ToList();
+                return allCheckInItems.FindAll(x => (filter.Abbrev == "*" || x.Details == null || x.Details.CheckInFilter == filter.Abbrev) && (itemHelper.GetStatus(x) != CheckInStatus.RIGHTON)).OrderByDescending(x => x.Modified).ToList();
             }
         }
         protected override string performTypeSpecificParsing(string input)
@@ -208,7 +208,7 @@ namespace Shared.ViewModels.Ordering
             {
                 if (filter.Abbrev != "*")
                 {
-                    if (foundItem.Details.CheckInFilter != filter.Abbrev)
+                    if (foundItem.Details != null && foundItem.Details.CheckInFilter != filter.Abbrev)
                     {
                         // The alert is not awaited. The scan is refused while the alert is still
                         // showing.

@@ -576,6 +576,7 @@ namespace Shared.ViewModels.Ordering
             viewCellModelFactory = new Shared.ViewCellModels.Items.Factories.ItemViewCellModelFactory(order);
 
             order.OnItemDeleted = OnItemDeleted;
+            order.OnItemModified += OnItemModified;
 
             if (!order.Sent)
             {
@@ -1363,7 +1364,7 @@ namespace Shared.ViewModels.Ordering
                         moveItemCellToTop(viewCell);
 
                         var view = new Views.Options.OptionListQtyView(item, option);
-                        view.OnModified = (_item) => OnItemModified(_item);
+                        view.OnModified = (_item) => order.NotifyItemModified(_item);
 
                         await navigation.PushAsync(view, false);
                     }
@@ -1449,6 +1450,8 @@ namespace Shared.ViewModels.Ordering
 
         protected virtual void completeSearch(Item item)
         {
+            order.NotifyItemModified(item);
+
             // The keypad is refocused after an entry only when the camera is not open and the
             // parameter asks for it.
             if (!isInCameraScanning && parameterReader.EntryKeypadAfterEntry)
@@ -1549,7 +1552,7 @@ namespace Shared.ViewModels.Ordering
                 if (option != null && item.Details.OptionList.Count == 1)
                 {
                     var view = new Shared.Views.Options.OptionListQtyView(item, option);
-                    view.OnModified = (_item) => OnItemModified(_item);
+                    view.OnModified = (_item) => order.NotifyItemModified(_item);
 
                     await navigation.PushAsync(view, false);
                 }
@@ -1557,7 +1560,7 @@ namespace Shared.ViewModels.Ordering
                 {
                     var view = new DetailView(order, item, false);
                     view.OnItemDeleted = OnItemDeleted;
-                    view.OnItemModified = OnItemModified;
+                    view.OnItemModified = order.NotifyItemModified;
 
                     await navigation.PushAsync(view, false);
                 }
@@ -1583,6 +1586,8 @@ namespace Shared.ViewModels.Ordering
             }
 
             BatchEnd?.Invoke();
+
+            order.NotifyItemModified(item);
         }
 
         private void OnItemModified(Item item)

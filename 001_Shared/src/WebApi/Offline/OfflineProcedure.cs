@@ -46,9 +46,9 @@ namespace Shared.WebApi.Offline
         /// <summary>
         /// True for a row without a type, or one for any of the given order types.
         /// </summary>
-        protected static bool ForTypes(Dictionary<string, object> row, List<Type> types)
+        protected static bool ForTypes(Dictionary<string, object> row, List<Type> types, string column = "type")
         {
-            string type = Text(row, "type");
+            string type = Text(row, column);
             return type == "" || (types != null && types.Any(x => x.Value == type));
         }
 

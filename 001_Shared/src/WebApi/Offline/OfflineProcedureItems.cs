@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AirServices.DTO.Requests;
 using AirServices.DTO.Responses;
+using Newtonsoft.Json.Linq;
 using Shared.Ordering.Elements.Auxiliary;
 
 namespace Shared.WebApi.Offline
@@ -9,7 +10,7 @@ namespace Shared.WebApi.Offline
     /// <summary>
     /// The items of the filter's last category and its listed numbers or UPCs (all items when the filter
     /// names neither), narrowed to those matching the search text, each with its options, option
-    /// items, quantity breaks, images and the customers' history and favourites.
+    /// items, quantity breaks, images, components and the customers' prebooks, history and favourites.
     /// </summary>
     public class OfflineProcedureItems : OfflineProcedure<ItemRequest, ItemResponseRev>
     {
@@ -18,6 +19,9 @@ namespace Shared.WebApi.Offline
             string category = request.Filter?.Categories.LastOrDefault()?.ID;
             var numbers = new HashSet<string>(request.Filter?.Items ?? new List<string>());
             numbers.UnionWith(Rows("categoryitems").Where(x => Text(x, "category") == category).Select(x => Text(x, "item")));
+            // The favourites category holds the customers' favourite items.
+            if (category == "M4.FAVORITES")
+                numbers.UnionWith(Rows("favorites").Where(x => ForCustomers(x, request.Customers)).Select(x => Text(x, "item")));
 
             var details = new List<ItemDetail>();
             foreach (var row in Rows("items"))
@@ -35,6 +39,10 @@ namespace Shared.WebApi.Offline
                     detail.AddChild(new QuantityBreak(child), typeof(QuantityBreak));
                 foreach (var child in Rows("images").Where(x => Text(x, "item") == detail.Number))
                     detail.AddChild(new Image(child), typeof(Image));
+                foreach (var child in Rows("components").Where(x => Text(x, "item") == detail.Number))
+                    detail.AddChild(JObject.FromObject(child).ToObject<Component>(), typeof(Component));
+                foreach (var child in Rows("forceouts").Where(x => Text(x, "item") == detail.Number && ForCustomers(x, request.Customers)))
+                    detail.AddChild(JObject.FromObject(child).ToObject<ForceOut>(), typeof(ForceOut));
                 foreach (var child in Rows("history").Where(x => Text(x, "item") == detail.Number && ForCustomers(x, request.Customers)))
                     detail.AddChild(new History(child), typeof(History));
                 if (Rows("favorites").Any(x => Text(x, "item") == detail.Number && ForCustomers(x, request.Customers)))

@@ -8,7 +8,7 @@ using Shared.Ordering.Auxiliary;
 namespace Shared.WebApi.Offline
 {
     /// <summary>
-    /// The parameters, totals, startups, shortcuts and dashboard items of the requested types
+    /// The parameters, totals, startups, shortcuts, dashboard items and instructions of the requested types
     /// (rows without a type apply to all).
     /// </summary>
     public class OfflineProcedureParameters : OfflineProcedure<OrderRequest, OrderParameterResponseRev>
@@ -18,11 +18,13 @@ namespace Shared.WebApi.Offline
             return new OrderParameterResponseRev()
             {
                 Status = 1,
-                Parameters = select<Parameter>("parameters", request),
+                // A type's own parameters come before those for all types, so readers find them first.
+                Parameters = Rows("parameters").Where(x => ForTypes(x, request.OrderTypes) && ForCustomers(x, request.Customers)).OrderBy(x => Text(x, "type") == "").Select(As<Parameter>).ToList(),
                 Totals = select<Total>("totals", request),
                 Startups = select<Startup>("startups", request),
                 Shortcuts = select<Shortcut>("shortcuts", request),
-                DashboardItems = select<DashboardItem>("dashboarditems", request)
+                DashboardItems = select<DashboardItem>("dashboarditems", request),
+                Instructions = Rows("instructions").Where(x => ForTypes(x, request.OrderTypes, "ordertype") && ForCustomers(x, request.Customers)).Select(As<Instruction>).ToList()
             };
         }
 

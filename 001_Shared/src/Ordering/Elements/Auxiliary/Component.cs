@@ -1,7 +1,7 @@
 namespace Shared.Ordering.Elements.Auxiliary
 {
     /// <summary>
-    /// An item the item is made of, with how much of it.
+    /// An item the item is made of, with up to three figures about it (e.g. how much of it).
     /// </summary>
     public class Component
     {
@@ -9,6 +9,10 @@ namespace Shared.Ordering.Elements.Auxiliary
 
         public string Description { get; set; }
 
-        public string Value { get; set; }
+        public string Value1 { get; set; }
+
+        public string Value2 { get; set; }
+
+        public string Value3 { get; set; }
     }
 }

@@ -35,6 +35,8 @@ namespace Shared.Ordering.Headers.Architects
 
         public List<DashboardItem> DashboardItems { get; set; } = new List<DashboardItem>();
 
+        public List<Instruction> Instructions { get; set; } = new List<Instruction>();
+
         /// <summary>
         /// Set from the parameters; a temporary header is not kept once it is done with.
         /// </summary>

@@ -34,6 +34,7 @@ namespace Shared.Ordering.Headers.Base
             Startups = architect.Startups;
             Shortcuts = architect.Shortcuts;
             DashboardItems = architect.DashboardItems;
+            Instructions = architect.Instructions;
             Temporary = architect.Temporary;
         }
 
@@ -122,7 +123,7 @@ namespace Shared.Ordering.Headers.Base
         [Ignore, JsonIgnore]
         public bool Incomplete
         {
-            get { return Instructions.Any(x => x.Required && string.IsNullOrEmpty(x.Value)); }
+            get { return Instructions.Any(x => x.Required && !x.Answered); }
         }
 
         /// <summary>
@@ -131,7 +132,7 @@ namespace Shared.Ordering.Headers.Base
         [Ignore, JsonIgnore]
         public bool Warnings
         {
-            get { return Instructions.Any(x => x.Warning && string.IsNullOrEmpty(x.Value)); }
+            get { return Instructions.Any(x => x.Warning && !x.Answered); }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Android.Content;
 using Shared.Controls.Views;
 using Shared.Droid.Renderers;
@@ -18,12 +19,26 @@ namespace Shared.Droid.Renderers
 
 			if (e.NewElement != null)
 			{
-				var view = Element as PDFWebView;
 				Control.Settings.AllowUniversalAccessFromFileURLs = true;
-
-				var nurl = $"file:///android_asset/pdfjs/web/viewer.html?file={$"file://{WebUtility.UrlEncode(view.Uri)}"}";
-				Control.LoadUrl(nurl);
+				LoadViewer();
 			}
+		}
+
+		/// <summary>
+		/// The document is usually stored after the view shows, so the viewer loads again once Uri is set.
+		/// </summary>
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == PDFWebView.UriProperty.PropertyName)
+				LoadViewer();
+		}
+
+		void LoadViewer()
+		{
+			var view = Element as PDFWebView;
+			var nurl = $"file:///android_asset/pdfjs/web/viewer.html?file={$"file://{WebUtility.UrlEncode(view.Uri)}"}";
+			Control.LoadUrl(nurl);
 		}
 	}
 }
