@@ -76,6 +76,10 @@ namespace Tests.Jobs
                 Assert.Contains("label: Paid: \nlabel: 75.00\nlabel: Balance: \nlabel: -75.00", phone.Show());
                 phone.Send("tap DONE");
                 phone.WaitFor("When paying by check, you must enter a check number.");
+                phone.Send("tap Okay");
+                phone.Send("type \"\"#3 1234");
+                phone.Send("tap DONE");
+                phone.WaitFor("page: ARMenuView");
             }
         }
 

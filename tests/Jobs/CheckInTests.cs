@@ -73,6 +73,12 @@ namespace Tests.Jobs
                 phone.Send("wait 1000"); // the shortcut takes one tap a second
                 phone.Send("tap ALL");
                 phone.WaitFor("Orange Juice");
+                phone.Send("tap ☰");
+                phone.WaitFor("TOTALS");
+                phone.Send("tap TOTALS");
+                Assert.Contains("row: Check-in | Right on: 1  Over: 1  Under: 0", phone.WaitFor("page: OrderTotalView"));
+                phone.Send("back");
+                phone.WaitFor("Orange Juice");
                 phone.Send("tap DONE");
                 phone.WaitFor("Tote 1 (1/2)");
                 phone.Send("tap Tote 2");

@@ -144,6 +144,26 @@ namespace Tests.Jobs
                 phone.WaitFor("page: OrderView", 30000);
                 phone.Send("tap Snacks");
                 Assert.Contains("Cheese Bread", phone.WaitFor("page: CategoryItemListView", 30000));
+                // one shortcut shows per type: search, favourites and home through three count kinds
+                foreach (var (kind, shortcut, page) in new[] { ("Par Order", "Find Items", "page: SearchItemListView"), ("Par Build Order", "My Favorites", "page: FavoriteItemListView"), ("Par Percent Order", "Main Menu", "page: HeaderView") })
+                {
+                    phone.Send("back");
+                    phone.WaitFor("page: OrderView");
+                    phone.Send("tap BACK");
+                    phone.WaitFor("page: HeaderView");
+                    phone.Send("tap START");
+                    phone.WaitFor("North Route");
+                    phone.Send("tap North Route");
+                    phone.WaitFor("Corner Market");
+                    phone.Send("tap Corner Market");
+                    phone.WaitFor("Counts");
+                    phone.Send("tap Counts");
+                    phone.WaitFor(kind);
+                    phone.Send("tap " + kind);
+                    phone.WaitFor("page: OrderView", 30000);
+                    phone.Send("tap " + shortcut);
+                    phone.WaitFor(page, 30000);
+                }
             }
         }
     }

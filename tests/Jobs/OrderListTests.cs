@@ -166,6 +166,10 @@ namespace Tests.Jobs
                 phone.WaitFor("page: OrderTotalView");
                 phone.Send("back");
                 phone.Send("wait 1000"); // the buttons take one tap a second
+                phone.Send("tap CATALOG");
+                Assert.Contains("row: Beverages", phone.WaitFor("page: OrderCategoryView", 30000));
+                phone.Send("back");
+                phone.Send("wait 1000");
                 phone.Send("tap CART");
                 phone.WaitFor("page: OrderView");
                 phone.Send("type \"tap to key item\" 1001");
@@ -173,6 +177,12 @@ namespace Tests.Jobs
                 phone.WaitFor("Items: 1");
                 phone.Send("tap BACK");
                 Assert.Contains("label: 1\n", phone.WaitFor("page: OrderDashboardView"));
+                phone.Send("wait 1000");
+                phone.Send("tap SEND ORDER");
+                Assert.Contains("READY TO SEND", phone.WaitFor("page: SelectView"));
+                phone.Send("back");
+                phone.WaitFor("page: OrderDashboardView");
+                phone.Send("wait 1000");
                 phone.Send("tap START OVER");
                 phone.WaitFor("start over?");
                 phone.Send("tap Yes, start over");

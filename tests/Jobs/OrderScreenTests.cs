@@ -109,6 +109,10 @@ namespace Tests.Jobs
                 Key(phone, "1002", "UOM");
                 phone.Send("tap 0");
                 phone.WaitFor("Quantity: 1 ");
+                phone.Send("tap stream Shared.Resources.Images.qty_minus_v2.png");
+                phone.WaitFor("Quantity: 0 ");
+                phone.Send("tap 0");
+                phone.WaitFor("Quantity: 1 ");
                 phone.Send("tap UOM");
                 Assert.Contains("EA", phone.WaitFor("Cost: $2.10"));
 

@@ -274,7 +274,7 @@ namespace AndroidDevice
 				// A later sibling laid over it with a tap gesture takes the touch first.
 				// (In a grid only one filling its cell: an end-aligned checkbox does not lie over the row's text.)
 				var cover = Overlapping(e).FirstOrDefault(o => o.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
-					&& (e.Parent is AbsoluteLayout || (o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill))
+					&& (e.Parent is AbsoluteLayout ? Covers(o, (View)e) : (o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill))
 					&& ((Layout<View>)e.Parent).Children.IndexOf(o) > ((Layout<View>)e.Parent).Children.IndexOf((View)e));
 				if (cover != null)
 				{
@@ -377,6 +377,16 @@ namespace AndroidDevice
 			return target;
 		}
 
+		/// <summary>Whether o lies over all of e in their absolute layout: where both are placed proportionally and o leaves part of e bare, the touch on e's visible part is e's.</summary>
+		static bool Covers(View o, View e)
+		{
+			if (AbsoluteLayout.GetLayoutFlags(o) != AbsoluteLayoutFlags.All || AbsoluteLayout.GetLayoutFlags(e) != AbsoluteLayoutFlags.All) return true;
+			Rectangle Area(View v) { var b = AbsoluteLayout.GetLayoutBounds(v); return new Rectangle(b.X * (1 - b.Width), b.Y * (1 - b.Height), b.Width, b.Height); }
+			var a = Area(o);
+			var r = Area(e);
+			return a.Left <= r.Left && a.Top <= r.Top && a.Right >= r.Right && a.Bottom >= r.Bottom;
+		}
+
 		/// <summary>
 		/// The views laid over or under e in its parent (a Grid's sharing a cell, an AbsoluteLayout's),
 		/// topmost first: a touch that e's branch does not take goes on to them, as Android dispatches it.
@@ -471,12 +481,17 @@ namespace AndroidDevice
 			var platform = Platform;
 			var dialog = platform.Dialogs.LastOrDefault();
 			string field, text;
+			int nth = 1;
 			if (rest.StartsWith("\""))
 			{
 				int end = rest.IndexOf('"', 1);
 				if (end < 0) throw new DeviceException("unclosed quote");
 				field = rest.Substring(1, end - 1);
-				text = rest.Substring(end + 1).TrimStart();
+				text = rest.Substring(end + 1);
+				// "FIELD"#N: the Nth of the fields showing FIELD, top to bottom
+				var m = System.Text.RegularExpressions.Regex.Match(text, @"^#(\d+)");
+				if (m.Success) { nth = Math.Max(1, int.Parse(m.Groups[1].Value)); text = text.Substring(m.Length); }
+				text = text.TrimStart();
 			}
 			else
 			{
@@ -495,7 +510,7 @@ namespace AndroidDevice
 			}
 			var found = Screen.Find(platform, field, IsField);
 			if (found.Count == 0) throw new DeviceException("no field shows " + field);
-			var element = (InputView)found[0].element;
+			var element = (InputView)found[Math.Min(nth, found.Count) - 1].element;
 			if (!element.IsEnabled || element.IsReadOnly) throw new DeviceException("the field " + field + " takes no input");
 			Focus(platform, element);
 			if (AView.FocusedView is TextView edit && Screen.NativeView(platform, element) == edit)

@@ -5,7 +5,8 @@
 //   tap TEXT                  the element, list row, toolbar item or alert button showing TEXT
 //   longpress TEXT            a touch held 800 ms on what shows TEXT
 //   swipe left|right TEXT     a horizontal drag of 200 px over what shows TEXT
-//   type FIELD TEXT           FIELD: an entry's placeholder or text ("quoted" if it has spaces)
+//   type FIELD TEXT           FIELD: an entry's placeholder or text ("quoted" if it has spaces;
+//                             "FIELD"#N for the Nth of several showing it, e.g. ""#2 for the second empty one)
 //   enter                     the keyboard's action key on the focused field
 //   back                      the back key
 //   scan CODE                 a barcode read by DataWedge (Zebra), sent as the app's profile says
