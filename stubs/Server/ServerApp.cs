@@ -185,7 +185,13 @@ namespace Server
             on<ARDetailRequest>("/ar/get", (r, c) => new OfflineProcedureAR() { Tables = data }.Execute(r).Result);
             on<OrderRequest>("/order/types", (r, c) => new OfflineProcedureTypes() { Tables = data }.Execute(r).Result);
             on<OrderRequest>("/order/parameters", (r, c) => new OfflineProcedureParameters() { Tables = data }.Execute(r).Result);
-            on<ItemRequest>("/items/search", (r, c) => new OfflineProcedureItems() { Tables = data }.Execute(r).Result);
+            // Image files named from the server's root are given its address: the app shows them by URL.
+            on<ItemRequest>("/items/search", (r, c) =>
+            {
+                var response = new OfflineProcedureItems() { Tables = data }.Execute(r).Result;
+                response.ItemDetails.ForEach(x => x.ImageBlob = x.ImageBlob?.Replace("\"/assets/", "\"" + baseUrl(c) + "/assets/"));
+                return response;
+            });
 
             on<CategoryRequest>("/categories/delete", (r, c) =>
             {

@@ -1,3 +1,4 @@
+using System.IO;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Headers;
 using Shared.ViewCellModels.Instrucitons;
@@ -42,8 +43,10 @@ namespace Tests.Jobs
         [Fact]
         public void AnswerEachKind()
         {
-            using (var phone = Phone.StartActivated(server))
+            var data = Phone.ActivatedData(server);
+            using (var phone = Phone.Start(server, data))
             {
+                phone.WaitFor("page: HeaderView", 30000);
                 OpenInstructions(phone);
                 phone.Send("tap Delivered to the dock");
                 phone.WaitFor("Delivered to the dock | Yes");
@@ -68,14 +71,16 @@ namespace Tests.Jobs
                 phone.WaitFor("page: InstructionSignatureView");
                 phone.Send("tap COMPLETE");
                 phone.WaitFor("Please sign before completing.");
-                phone.Send("back");
-                phone.Send("back");
+                phone.Send("tap Okay");
+                phone.Send("draw");
+                phone.Send("wait 600");
+                phone.Send("tap COMPLETE");
                 var screen = phone.WaitFor("page: InstructionView");
                 Assert.Matches(@"row: Call ahead \| \d", screen);
                 Assert.Matches(@"row: Delivery date \| \d", screen);
                 Assert.Matches(@"row: Note for the driver \| \d", screen);
                 Assert.Matches(@"row: Terms of sale \| \d", screen);
-                Assert.Contains("row: Customer signature\n", screen);
+                Assert.Contains("row: Customer signature | iVBORw0KGgo", screen); // a PNG
 
                 // Saved with the header: the order, kept for its item, lists as answered.
                 phone.Send("back");
@@ -85,8 +90,40 @@ namespace Tests.Jobs
                 phone.Send("back");
                 Assert.Contains("DELIVERY ORDER", phone.WaitFor("page: HeaderView"));
             }
-            using (var phone = Phone.StartActivated(server))
-                Assert.DoesNotContain("MISSING REQUIREMENTS", phone.Show());
+            // The order popup's instruction entry opens them again, the signature kept.
+            using (var phone = Phone.Start(server, data))
+            {
+                Assert.DoesNotContain("MISSING REQUIREMENTS", phone.WaitFor("DELIVERY ORDER", 30000));
+                phone.Send("longpress DELIVERY ORDER");
+                phone.WaitFor("popup: OrderHeaderPopup");
+                phone.Send("tap ORDER INSTRUCTIONS");
+                Assert.Contains("row: Customer signature | iVBORw0KGgo", phone.WaitFor("page: InstructionView"));
+            }
+        }
+
+        /// <summary>The Quick Order dashboard's "meta" tiles: the instruction list, or one instruction by its key.</summary>
+        [Fact]
+        public void DashboardInstructions()
+        {
+            var data = Phone.ActivatedData(server);
+            var file = Path.Combine(data, "settings.xml");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<Parameters>", "<Parameters><Info><Key>home screen</Key><Value>dashboard</Value></Info>"));
+            using (var phone = Phone.Start(server, data))
+            {
+                phone.WaitFor("page: GroupSelectView", 30000);
+                phone.Send("tap North Route");
+                phone.WaitFor("page: TypeDashboardView", 30000);
+                phone.Send("tap Quick Order");
+                phone.WaitFor("page: OrderDashboardView", 30000);
+                phone.Send("tap INSTRUCTIONS");
+                Assert.Contains("row: Gate code given | No", phone.WaitFor("page: InstructionView"));
+                phone.Send("back");
+                phone.WaitFor("page: OrderDashboardView");
+                phone.Send("tap ☰");
+                phone.WaitFor("Gate code");
+                phone.Send("tap Gate code");
+                Assert.Contains("Gate code given", phone.WaitFor("page: InstructionCheckBoxView"));
+            }
         }
 
         [Fact]

@@ -55,6 +55,14 @@ namespace Tests.Jobs
             phone.Send("wait 1000");
         }
 
+        /// <summary>Turns on the boolean parameters in the device's stored configuration.</summary>
+        static void Configure(string data, params string[] keys)
+        {
+            var file = Path.Combine(data, "settings.xml");
+            var info = "<Info>\n        <Key>offline mode</Key>";
+            File.WriteAllText(file, File.ReadAllText(file).Replace(info, string.Concat(keys.Select(x => "<Info><Key>" + x + "</Key><Value>true</Value></Info>")) + info));
+        }
+
         [Fact]
         public void OfflineScreen()
         {
@@ -99,9 +107,7 @@ namespace Tests.Jobs
         public void AutoPullOfflineData()
         {
             var data = Phone.ActivatedData(server);
-            var file = Path.Combine(data, "settings.xml");
-            var info = "<Info>\n        <Key>offline mode</Key>";
-            File.WriteAllText(file, File.ReadAllText(file).Replace(info, "<Info><Key>offline auto</Key><Value>true</Value></Info><Info><Key>offline auto prompt</Key><Value>true</Value></Info>" + info));
+            Configure(data, "offline auto", "offline auto prompt");
             using (var app = OwnServer())
             {
                 using (var http = new System.Net.Http.HttpClient())
@@ -114,6 +120,29 @@ namespace Tests.Jobs
                 }
             }
             Assert.True(File.Exists(Path.Combine(data, "Offline", "items.json")));
+        }
+
+        /// <summary>With "offline assets" configured, the offline entry opens the screen that downloads the asset sets.</summary>
+        [Fact]
+        public void DownloadOfflineAssets()
+        {
+            var data = Phone.ActivatedData(server);
+            Configure(data, "offline assets");
+            var logo = Path.Combine(data, "logo.png");
+            File.Delete(logo);
+            using (var phone = Phone.Start(server, data))
+            {
+                phone.WaitFor("page: HeaderView", 30000);
+                phone.Send("tap ☰");
+                phone.Send("tap OFFLINE");
+                phone.WaitFor("page: OfflineAlertView");
+                phone.Send("tap OFFLINE ASSETS");
+                for (var i = 0; i < 100 && !File.Exists(logo); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.True(File.Exists(logo));
+                phone.Send("tap TAP HERE TO SWITCH TO");
+                phone.WaitFor("Download it now?");
+            }
         }
 
         [Fact]

@@ -133,6 +133,10 @@ namespace Tests.Jobs
                 phone.WaitFor("Delete Item?");
                 phone.Send("tap Yes");
                 Assert.DoesNotContain("Cassava Chips", phone.WaitFor("Items: 2 "));
+
+                Key(phone, "3003", "Guava Juice 2 L");
+                phone.Send("tap logo.png");
+                Assert.Contains("/assets/logo.png", phone.WaitFor("popup: ItemImagePopup"));
             }
         }
 
@@ -160,6 +164,42 @@ namespace Tests.Jobs
                 phone.Send("tap 3");
                 phone.Send("tap DONE");
                 phone.WaitFor("Quantity: 23 ");
+
+                Key(phone, "3002", "Guava Juice 1 L");
+                phone.Send("tap Guava Juice 1 L");
+                phone.WaitFor("row: Caps");
+                phone.Send("tap Caps");
+                phone.WaitFor("page: OptionListQtyView");
+                phone.Send("tap circle_plus");
+                phone.Send("tap circle_plus");
+                phone.Send("tap COMPLETE");
+                phone.WaitFor("Caps | RED:2");
+                phone.Send("tap Case deals");
+                phone.WaitFor("page: QuantityBreakView");
+                phone.Send("tap 12 @ $18.00");
+                Assert.Contains("Caps | RED:2", phone.WaitFor("page: DetailView"));
+                phone.Send("tap DONE");
+                phone.WaitFor("Quantity: 35 ");
+            }
+        }
+
+        [Fact]
+        public void PrintTag()
+        {
+            using (var phone = Phone.StartActivated(server, o => o.Printers.Add("ZQ520")))
+            {
+                Open(phone);
+                Key(phone, "1002", "Grape Juice");
+                phone.Send("tap Grape Juice");
+                phone.WaitFor("page: DetailView");
+                SendingTests.SetUpPrinting(phone);
+                phone.Send("back");
+                phone.WaitFor("page: DetailView");
+                phone.Send("tap ☰");
+                phone.WaitFor("PRINT TAG");
+                phone.Send("tap PRINT TAG");
+                phone.Send("wait 1000");
+                Assert.Contains("1002\nGrape Juice\n", phone.Send("printer"));
             }
         }
 

@@ -150,7 +150,7 @@ namespace Tests.Jobs
         }
 
         /// <summary>Pairs ZQ520 and picks the 2 inch label and 3 inch receipt from the order list's menu.</summary>
-        static void SetUpPrinting(Driver phone)
+        internal static void SetUpPrinting(Driver phone)
         {
             Menu(phone, "PRINT SETUP");
             phone.WaitFor("page: PrintSetupView");

@@ -240,6 +240,7 @@ namespace AndroidDevice
 					return OnMain(() => Screen.Content(Platform) is Page page ? "background: " + Platform.Leaf(page).BackgroundColor.ToHex() : "background: none");
 				case "printer": return Printers();
 				case "camera": return OnMain(() => Camera(rest));
+				case "draw": return OnMain(Draw);
 				case "logcat":
 					lock (Android.Util.Log.Lines) return string.Join("\n", Android.Util.Log.Lines);
 				case "web": return OnMain(() => Web(rest));
@@ -377,11 +378,18 @@ namespace AndroidDevice
 			return target;
 		}
 
-		/// <summary>Whether o lies over all of e in their absolute layout: where both are placed proportionally and o leaves part of e bare, the touch on e's visible part is e's.</summary>
+		/// <summary>Whether o lies over all of e in their absolute layout (taken as screen-sized): where o leaves part of e bare, the touch on e's visible part is e's.</summary>
 		static bool Covers(View o, View e)
 		{
-			if (AbsoluteLayout.GetLayoutFlags(o) != AbsoluteLayoutFlags.All || AbsoluteLayout.GetLayoutFlags(e) != AbsoluteLayoutFlags.All) return true;
-			Rectangle Area(View v) { var b = AbsoluteLayout.GetLayoutBounds(v); return new Rectangle(b.X * (1 - b.Width), b.Y * (1 - b.Height), b.Width, b.Height); }
+			var screen = Device.Info.ScaledScreenSize;
+			Rectangle Area(View v)
+			{
+				var b = AbsoluteLayout.GetLayoutBounds(v);
+				var f = AbsoluteLayout.GetLayoutFlags(v);
+				double w = b.Width < 0 ? 0 : f.HasFlag(AbsoluteLayoutFlags.WidthProportional) ? b.Width * screen.Width : b.Width;
+				double h = b.Height < 0 ? 0 : f.HasFlag(AbsoluteLayoutFlags.HeightProportional) ? b.Height * screen.Height : b.Height;
+				return new Rectangle(f.HasFlag(AbsoluteLayoutFlags.XProportional) ? b.X * (screen.Width - w) : b.X, f.HasFlag(AbsoluteLayoutFlags.YProportional) ? b.Y * (screen.Height - h) : b.Y, w, h);
+			}
 			var a = Area(o);
 			var r = Area(e);
 			return a.Left <= r.Left && a.Top <= r.Top && a.Right >= r.Right && a.Bottom >= r.Bottom;
@@ -410,6 +418,19 @@ namespace AndroidDevice
 			var ctor = raise.GetParameters()[0].ParameterType.GetConstructors().First(c => c.GetParameters().Length == 4);
 			raise.Invoke(view, new[] { ctor.Invoke(new[] { code, null, null, Enum.ToObject(ctor.GetParameters()[3].ParameterType, 0) }) });
 			return "camera saw " + code;
+		}
+
+		/// <summary>A finger drawn across the signature pad showing: its renderer hands the pad the stroke's points.</summary>
+		string Draw()
+		{
+			Running();
+			var pad = Screen.Drawn(Screen.Content(Platform)).Select(d => d.element).FirstOrDefault(e => e.GetType().Name == "SignaturePadView")
+				?? throw new DeviceException("no signature pad on the screen");
+			var strokes = pad.GetType().GetProperty("Strokes");
+			var drawn = ((IEnumerable<IEnumerable<Xamarin.Forms.Point>>)strokes.GetValue(pad)).ToList();
+			drawn.Add(new[] { new Xamarin.Forms.Point(20, 60), new Xamarin.Forms.Point(60, 20), new Xamarin.Forms.Point(100, 60) });
+			strokes.SetValue(pad, drawn);
+			return "drew on the signature pad";
 		}
 
 		static string Describe(Element e) => e.GetType().Name + (e is Button b ? " " + b.Text : e is Label l ? " " + Screen.LabelText(l) : "");

@@ -15,6 +15,7 @@
 //   wait MS, sleep, resume    time passes; the app goes to the background; it comes back
 //   printer                   what the paired Bluetooth printers received
 //   camera CODE               the camera scanner on the screen decodes CODE
+//   draw                      a stroke drawn across the signature pad on the screen
 //   theme dark|light          the system's night mode; background: the page's colour; logcat: the log
 //   web link URL | web call NAME.METHOD DATA
 //   quit

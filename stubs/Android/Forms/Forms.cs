@@ -126,7 +126,24 @@ namespace Xamarin.Forms.Platform.Android
 			return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync().ConfigureAwait(false) : null;
 		}
 
-		public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("isolated storage is not part of this device");
+		/// <summary>The app's isolated storage, which Mono keeps under the files folder (UriImageSource caches there).</summary>
+		public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStore(Path.Combine(context.FilesDir.Path, ".config", ".isolated-storage"));
+
+		sealed class IsolatedStore : IIsolatedStorageFile
+		{
+			readonly string root;
+
+			public IsolatedStore(string root) { Directory.CreateDirectory(this.root = root); }
+
+			string Full(string path) => Path.Combine(root, path);
+
+			public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+			public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+			public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+			public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Full(path))));
+			public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
+			public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+		}
 
 		/// <summary>Android starts the viewer for the address (a browser), outside the app.</summary>
 		public void OpenUriAction(Uri uri) => global::Android.Util.Log.Write('I', "ActivityManager", "START {act=android.intent.action.VIEW dat=" + uri + "}");

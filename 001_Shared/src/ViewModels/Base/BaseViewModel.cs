@@ -311,6 +311,12 @@ namespace Shared.ViewModels.Base
                     CheckForApplicationUpdate(false);
                     break;
                 case "offline":
+                    // The alert screen is the one that offers the offline assets.
+                    if (new SettingsReader(settings).OfflineAssets)
+                    {
+                        navigation.PushAsync(new OfflineAlertView(), false);
+                        break;
+                    }
                     offlineView = new OfflineViewV2();
                     navigation.PushAsync(offlineView, false);
                     break;

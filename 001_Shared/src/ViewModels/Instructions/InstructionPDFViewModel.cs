@@ -25,12 +25,15 @@ namespace Shared.ViewModels.Instructions
 
             if (DependencyService.Get<IDevice>().SDK < 21)
             {
-                // DocumentViewer keeps the document as local.pdf in the files folder.
-                var webView = new PDFWebView();
-                Grid.SetRow(webView, 1);
-                Grid.SetColumnSpan(webView, 2);
-                grid.Children.Add(webView);
-                document.OnLoadComplete += (s, e) => webView.Uri = DependencyService.Get<IFileSystem>().Path + "/local.pdf";
+                // DocumentViewer keeps the document as local.pdf in the files folder. The view is
+                // added once it is stored, as PDFWebView's renderer loads the Uri it starts with.
+                document.OnLoadComplete += (s, e) =>
+                {
+                    var webView = new PDFWebView() { Uri = DependencyService.Get<IFileSystem>().Path + "/local.pdf" };
+                    Grid.SetRow(webView, 1);
+                    Grid.SetColumnSpan(webView, 2);
+                    grid.Children.Add(webView);
+                };
             }
             else
             {

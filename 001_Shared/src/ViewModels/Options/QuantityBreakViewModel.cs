@@ -6,6 +6,7 @@ using Shared.Ordering.Elements;
 using Shared.Ordering.Elements.Auxiliary;
 using Shared.ViewCellModels.Items;
 using Shared.ViewModels.Base;
+using static Shared.Delegates.Delegates;
 
 namespace Shared.ViewModels.Options
 {
@@ -32,6 +33,8 @@ namespace Shared.ViewModels.Options
 
         public TapCommand OptionItemTapped { get; set; }
 
+        public OnDoneDelegate OnDone { get; set; }
+
         public QuantityBreakViewModel(INavigation navigation, Item item) : base(navigation)
         {
             this.item = item;
@@ -51,6 +54,7 @@ namespace Shared.ViewModels.Options
                 item.Qty = row.QuantityBreak.Qty;
                 item.Save(true);
                 ItemModel.NotifyInputPropertiesChanged();
+                OnDone?.Invoke(row.QuantityBreak);
                 navigation.PopAsync(false);
             }
         }

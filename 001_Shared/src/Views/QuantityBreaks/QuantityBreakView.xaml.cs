@@ -39,6 +39,7 @@ namespace Shared.Views.QuantityBreaks
             // against it once it is the BindingContext.
             QuantityBreakViewModel viewModel = new QuantityBreakViewModel(this.Navigation, item);
             BindingContext = viewModel;
+            viewModel.OnDone = (obj) => OnDone?.Invoke(obj);
         }
         #endregion
     }

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using Android.Content;
 using Shared.Controls.Views;
 using Shared.Droid.Renderers;
@@ -19,26 +18,12 @@ namespace Shared.Droid.Renderers
 
 			if (e.NewElement != null)
 			{
+				var view = Element as PDFWebView;
 				Control.Settings.AllowUniversalAccessFromFileURLs = true;
-				LoadViewer();
+
+				var nurl = $"file:///android_asset/pdfjs/web/viewer.html?file={$"file://{WebUtility.UrlEncode(view.Uri)}"}";
+				Control.LoadUrl(nurl);
 			}
-		}
-
-		/// <summary>
-		/// The document is usually stored after the view shows, so the viewer loads again once Uri is set.
-		/// </summary>
-		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
-		{
-			base.OnElementPropertyChanged(sender, e);
-			if (e.PropertyName == PDFWebView.UriProperty.PropertyName)
-				LoadViewer();
-		}
-
-		void LoadViewer()
-		{
-			var view = Element as PDFWebView;
-			var nurl = $"file:///android_asset/pdfjs/web/viewer.html?file={$"file://{WebUtility.UrlEncode(view.Uri)}"}";
-			Control.LoadUrl(nurl);
 		}
 	}
 }
