@@ -1,4 +1,3 @@
-using System.IO;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Headers;
 using Shared.ViewCellModels.Instrucitons;
@@ -105,16 +104,8 @@ namespace Tests.Jobs
         [Fact]
         public void DashboardInstructions()
         {
-            var data = Phone.ActivatedData(server);
-            var file = Path.Combine(data, "settings.xml");
-            File.WriteAllText(file, File.ReadAllText(file).Replace("<Parameters>", "<Parameters><Info><Key>home screen</Key><Value>dashboard</Value></Info>"));
-            using (var phone = Phone.Start(server, data))
+            using (var phone = Phone.StartDashboard(server))
             {
-                phone.WaitFor("page: GroupSelectView", 30000);
-                phone.Send("tap North Route");
-                phone.WaitFor("page: TypeDashboardView", 30000);
-                phone.Send("tap Quick Order");
-                phone.WaitFor("page: OrderDashboardView", 30000);
                 phone.Send("tap INSTRUCTIONS");
                 Assert.Contains("row: Gate code given | No", phone.WaitFor("page: InstructionView"));
                 phone.Send("back");

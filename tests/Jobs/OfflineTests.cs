@@ -55,14 +55,6 @@ namespace Tests.Jobs
             phone.Send("wait 1000");
         }
 
-        /// <summary>Turns on the boolean parameters in the device's stored configuration.</summary>
-        static void Configure(string data, params string[] keys)
-        {
-            var file = Path.Combine(data, "settings.xml");
-            var info = "<Info>\n        <Key>offline mode</Key>";
-            File.WriteAllText(file, File.ReadAllText(file).Replace(info, string.Concat(keys.Select(x => "<Info><Key>" + x + "</Key><Value>true</Value></Info>")) + info));
-        }
-
         [Fact]
         public void OfflineScreen()
         {
@@ -107,7 +99,8 @@ namespace Tests.Jobs
         public void AutoPullOfflineData()
         {
             var data = Phone.ActivatedData(server);
-            Configure(data, "offline auto", "offline auto prompt");
+            Phone.Configure(data, "offline auto");
+            Phone.Configure(data, "offline auto prompt");
             using (var app = OwnServer())
             {
                 using (var http = new System.Net.Http.HttpClient())
@@ -127,7 +120,7 @@ namespace Tests.Jobs
         public void DownloadOfflineAssets()
         {
             var data = Phone.ActivatedData(server);
-            Configure(data, "offline assets");
+            Phone.Configure(data, "offline assets");
             var logo = Path.Combine(data, "logo.png");
             File.Delete(logo);
             using (var phone = Phone.Start(server, data))

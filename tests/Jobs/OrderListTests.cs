@@ -151,17 +151,9 @@ namespace Tests.Jobs
         [Fact]
         public void Dashboards()
         {
-            var data = Phone.ActivatedData(server);
-            var file = Path.Combine(data, "settings.xml");
-            File.WriteAllText(file, File.ReadAllText(file).Replace("<Parameters>", "<Parameters><Info><Key>home screen</Key><Value>dashboard</Value></Info>"));
-            using (var phone = Phone.Start(server, data))
+            using (var phone = Phone.StartDashboard(server))
             {
-                phone.WaitFor("page: GroupSelectView", 30000);
-                phone.Send("tap North Route");
-                phone.WaitFor("page: TypeDashboardView", 30000);
-                phone.Send("tap Quick Order");
-                var dashboard = phone.WaitFor("page: OrderDashboardView", 30000);
-                Assert.Contains("label: Juices", dashboard);
+                Assert.Contains("label: Juices", phone.Show());
                 phone.Send("tap TOTALS");
                 phone.WaitFor("page: OrderTotalView");
                 phone.Send("back");

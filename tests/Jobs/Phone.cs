@@ -130,6 +130,27 @@ namespace Tests.Jobs
             return phone.WaitFor("page: " + page, 30000);
         }
 
+        /// <summary>Adds a parameter to the configuration an activated device keeps.</summary>
+        public static void Configure(string data, string key, string value = "true")
+        {
+            var file = Path.Combine(data, "settings.xml");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<Parameters>", "<Parameters><Info><Key>" + key + "</Key><Value>" + value + "</Value></Info>"));
+        }
+
+        /// <summary>An activated device whose home screen is the dashboard, at North Route's Quick Order dashboard.</summary>
+        public static Driver StartDashboard(ServerFixture server)
+        {
+            var data = ActivatedData(server);
+            Configure(data, "home screen", "dashboard");
+            var phone = Start(server, data);
+            phone.WaitFor("page: GroupSelectView", 30000);
+            phone.Send("tap North Route");
+            phone.WaitFor("page: TypeDashboardView", 30000);
+            phone.Send("tap Quick Order");
+            phone.WaitFor("page: OrderDashboardView", 30000);
+            return phone;
+        }
+
         /// <summary>An activated device started at its home screen.</summary>
         public static Driver StartActivated(ServerFixture server, Action<DeviceOptions> setup = null)
         {
