@@ -176,6 +176,8 @@ namespace Tests.Jobs
                 phone.WaitFor("SEND SELECTED");
                 phone.Send("tap SEND SELECTED");
                 phone.WaitFor("OFFLINE - SEND WHEN ONLINE");
+                phone.Send("tap DONE");
+                phone.WaitFor("page: OrderView");
             }
 
             using (var app = OwnServer())
@@ -190,7 +192,13 @@ namespace Tests.Jobs
                 phone.WaitFor("SEND SELECTED");
                 phone.Send("tap SEND SELECTED");
                 phone.WaitFor("SENT");
+                // the sync queued at start, offline, runs again within five seconds
+                phone.Send("wait 6000");
             }
+
+            using (var app = OwnServer())
+            using (var phone = StartOn(app, data))
+                Assert.Contains("| SENT", phone.Show());
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Shared.Background.Abstracts;
+using Shared.Data;
 using Shared.Ordering.Elements;
 using Shared.Ordering.Favorites;
 using Shared.Ordering.Headers;
@@ -37,11 +38,19 @@ namespace Shared.Background.Tasks
                 return false;
             }
 
+            // What the database holds now is sent; a record synced since it was queued is left alone.
+            var db = Database.Instance.Connection(record.GetType());
+            var stored = db.Find(((Record)record).ID, db.GetMapping(record.GetType())) as Record;
+            if (stored == null || !stored.RequiresSync)
+            {
+                return true;
+            }
+
             var api = new WebApiSend();
             var user = settings.User;
             var now = DateTime.Now;
 
-            switch (record)
+            switch (stored)
             {
                 case Order order:
                     if (!await api.Send(user, "order", order)) { return false; }

@@ -164,9 +164,10 @@ namespace Shared.ViewModels.Sending
                 return;
             }
 
-            while (navigation.NavigationStack.Last() != callingView)
+            // The calling view's navigation, since this page's own is let go once it is popped.
+            while (callingView.Navigation.NavigationStack.Last() != callingView)
             {
-                await navigation.PopAsync(false);
+                await callingView.Navigation.PopAsync(false);
             }
         }
     }
