@@ -138,6 +138,21 @@ namespace Tests.Jobs
             }
         }
 
+        /// <summary>With the server gone after the routes came, a later step of creation offers what the first one does.</summary>
+        [Fact]
+        public void CreationProblem()
+        {
+            using (var app = OwnServer())
+            using (var phone = StartOn(app, Phone.ActivatedData(server)))
+            {
+                phone.Send("tap START");
+                phone.WaitFor("North Route");
+                app.StopAsync().GetAwaiter().GetResult();
+                phone.Send("tap North Route");
+                phone.WaitFor("Please check your connection and try again.", 30000);
+            }
+        }
+
         [Fact]
         public void WorkOffline()
         {

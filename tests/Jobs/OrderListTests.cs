@@ -26,8 +26,8 @@ namespace Tests.Jobs
             phone.WaitFor("page: HeaderView");
         }
 
-        /// <summary>An AR for Corner Market; back through type, customer and group to the home screen.</summary>
-        static void NewAR(Driver phone)
+        /// <summary>An AR for Corner Market (reopened: the open one, after its alert); back through type, customer and group to the home screen.</summary>
+        static void NewAR(Driver phone, bool reopened = false)
         {
             phone.Send("tap START");
             phone.WaitFor("North Route");
@@ -36,6 +36,11 @@ namespace Tests.Jobs
             phone.Send("tap Corner Market");
             phone.WaitFor("page: TypeSelectView");
             phone.Send("tap Accounts Receivable");
+            if (reopened)
+            {
+                phone.WaitFor("Existing Order", 30000);
+                phone.Send("tap Okay");
+            }
             phone.WaitFor("AR MENU", 30000);
             for (int i = 0; i < 4; i++) phone.Send("back");
             phone.WaitFor("page: HeaderView");
@@ -101,6 +106,17 @@ namespace Tests.Jobs
                     phone.WaitFor("page: HeaderView");
                 }
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(phone.Show(), "row: SURVEY"));
+            }
+        }
+
+        [Fact]
+        public void AROfSameCustomerIsReopened()
+        {
+            using (var phone = Phone.StartActivated(server))
+            {
+                NewAR(phone);
+                NewAR(phone, true);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(phone.Show(), "row: AR "));
             }
         }
 

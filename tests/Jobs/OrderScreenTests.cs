@@ -212,14 +212,21 @@ namespace Tests.Jobs
                 Key(phone, "2002", "Cheese Bread");
                 Key(phone, "1001", "Orange Juice");
                 Key(phone, "1002", "Grape Juice");
+                phone.Send("tap BACK");
+                phone.WaitFor("page: HeaderView");
+                phone.Send("wait 1000"); // the list takes one tap a second
+                phone.Send("tap ORDER - STANDARD ORDER");
+                // by default, the last modified line first
+                var screen = phone.WaitFor("Cheese Bread");
+                Assert.True(screen.IndexOf("Grape Juice") < screen.IndexOf("Orange Juice") && screen.IndexOf("Orange Juice") < screen.IndexOf("Cheese Bread"), screen);
                 phone.Send("tap ☰");
                 phone.WaitFor("SORT BY");
                 phone.Send("tap SORT BY");
-                phone.WaitFor("popup: OrderSortPopup");
+                Assert.Matches(@"DESCENDING \(DEFAULT\)\n.*\n.*circle_done", phone.WaitFor("popup: OrderSortPopup"));
                 phone.Send("tap ITEM NUMBER");
                 phone.Send("tap ASCENDING");
                 phone.Send("tap OKAY");
-                var screen = phone.WaitFor("page: OrderView");
+                screen = phone.WaitFor("page: OrderView");
                 Assert.True(screen.IndexOf("Orange Juice") < screen.IndexOf("Grape Juice") && screen.IndexOf("Grape Juice") < screen.IndexOf("Cheese Bread"), screen);
             }
         }

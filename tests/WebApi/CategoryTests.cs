@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Headers;
 using Shared.WebApi;
-using Shared.WebApi.Cache;
 using Xunit;
 
 namespace Tests.WebApi
@@ -45,10 +44,12 @@ namespace Tests.WebApi
             var settings = ServerFixture.Online();
             var api = new WebApiCategory(settings);
             var order = OrderFor("C100");
+            Assert.Contains((await api.Get(settings.User, order, new List<Category>())).Categories, x => x.ID == "L1");
             Assert.False(await api.Delete(settings.User, order, new Category("C1")));
             Assert.True(await api.Delete(settings.User, order, new Category("L1")));
+            // a second delete reaches the server, which no longer holds the category
+            Assert.False(await api.Delete(settings.User, order, new Category("L1")));
 
-            ServiceCacheContainer.Clear();
             var after = await api.Get(settings.User, order, new List<Category>());
             Assert.DoesNotContain(after.Categories, x => x.ID == "L1");
             Assert.Contains(after.Categories, x => x.ID == "C1");

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Shared.Ordering.Auxiliary;
+using Shared.Ordering.Elements;
 using Shared.Ordering.Favorites;
 using Shared.Ordering.Headers;
 using Shared.WebApi;
@@ -34,10 +35,26 @@ namespace Tests.WebApi
             var juice = response.ItemDetails[0];
             Assert.Equal(new[] { "No pulp", "With pulp" }, juice.OptionList.Single().OptionItems.Select(x => x.Description));
             Assert.Equal("INV-9001", juice.HistoryList.Single().OrderInvoice);
-            Assert.Equal(new[] { 10, 20 }, response.ItemDetails[1].QuantityBreakList.Select(x => x.Qty));
 
             var otherCustomer = await api.Search(settings.User, OrderFor("C200"), new Filter(new List<Category>() { new Category("C1A") }), "");
             Assert.Empty(otherCustomer.ItemDetails[0].HistoryList ?? new List<Shared.Ordering.Elements.Auxiliary.History>());
+        }
+
+        [Fact]
+        public async Task TheLargestBreakReachedPricesTheLine()
+        {
+            var settings = ServerFixture.Online();
+            var filter = new Filter();
+            filter.Items.AddRange(new[] { "1002", "3002" });
+            var details = (await new WebApiItem(settings).Search(settings.User, OrderFor("C100"), filter, "")).ItemDetails;
+            float cost(string number, int qty)
+            {
+                var detail = details.Single(x => x.Number == number);
+                return new Item() { Details = detail, UOM = detail.DefaultUOM, Qty = qty }.Price.Cost;
+            }
+            Assert.Equal(20 * 29.0f, cost("1002", 20), 3);
+            Assert.Equal(12 * 18.0f, cost("3002", 12), 3);
+            Assert.Equal(11 * 19.0f, cost("3002", 11), 3);
         }
 
         [Fact]

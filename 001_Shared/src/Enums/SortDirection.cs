@@ -2,7 +2,7 @@ namespace Shared.Enums
 {
     public enum SortDirection
     {
-        Ascending,
-        Descending
+        Descending,
+        Ascending
     }
 }

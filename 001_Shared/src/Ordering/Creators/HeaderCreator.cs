@@ -30,9 +30,9 @@ namespace Shared.Ordering.Creators
 
         /// <summary>
         /// Optional. When it is null, a failed step shows an alert and pops to the root page
-        /// instead.
+        /// instead. Kept on the architect, so the creators of the later steps have it too.
         /// </summary>
-        public Delegates.Delegates.OnHeaderProblemDelegate OnHeaderProblem;
+        public Delegates.Delegates.OnHeaderProblemDelegate OnHeaderProblem { get => architect.OnHeaderProblem; set => architect.OnHeaderProblem = value; }
 
         INavigation navigation;
 

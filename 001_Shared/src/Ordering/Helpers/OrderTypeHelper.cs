@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Shared.Ordering.Auxiliary;
 using Shared.Ordering.Containers;
 using Shared.Ordering.Headers;
+using Shared.Ordering.Headers.Base;
 using Shared.Setup;
 using Shared.Views.Dashboards;
 using Shared.Views.Ordering.Factories;
@@ -10,15 +11,15 @@ using Shared.Views.Ordering.Factories;
 namespace Shared.Ordering.Helpers
 {
     /// <summary>
-    /// Finds an open order of the same customer and type, for types that allow only one, so it is
-    /// reopened instead of a second one being created.
+    /// Finds an open header (an order, survey or AR) of the same customer and type, for types that
+    /// allow only one, so it is reopened instead of a second one being created.
     /// </summary>
     public class OrderTypeHelper
     {
         private Customer customer;
         private Type type;
         private Settings settings;
-        private Order existing;
+        private Header existing;
 
         public bool ShowAlertBeforeNavigating { get; set; } = true;
 
@@ -35,7 +36,7 @@ namespace Shared.Ordering.Helpers
         }
 
         /// <summary>
-        /// False until both a customer and a type are chosen. Only unsent, undeleted orders count.
+        /// False until both a customer and a type are chosen. Only unsent, undeleted headers count.
         /// </summary>
         public bool UseExisting()
         {
@@ -46,7 +47,7 @@ namespace Shared.Ordering.Helpers
 
             HeaderContainer.Populate(settings);
 
-            existing = HeaderContainer.All.OfType<Order>().FirstOrDefault(x => !x.Sent && !x.Deleted
+            existing = HeaderContainer.All.FirstOrDefault(x => !x.Sent && !x.Deleted
                 && x.Customers.Any(c => c.Number == customer.Number)
                 && x.Types.Any(t => t.Key == type.Key && t.Value == type.Value));
 
@@ -54,7 +55,7 @@ namespace Shared.Ordering.Helpers
         }
 
         /// <summary>
-        /// Opens the order UseExisting found, on the dashboard when that is the home screen.
+        /// Opens the header UseExisting found, on the dashboard when that is the home screen.
         /// </summary>
         public async void Navigate(INavigation navigation)
         {
@@ -68,10 +69,15 @@ namespace Shared.Ordering.Helpers
                 await Application.Current.MainPage.DisplayAlert("Existing Order", "This customer already has an open order of this type, so it will be opened.", "Okay");
             }
 
-            // A survey opens on its own screen, as its creator opens it.
+            // An AR opens its menu and a survey its own screen, as their creators open them.
+            if (existing is AR ar)
+            {
+                new Shared.Creators.Headers.ARCreator(navigation, settings, ar).Next();
+                return;
+            }
             if (new ParameterReader(existing.Parameters).TypeOfHeader == Enums.TypeOfHeader.Survey)
             {
-                new Shared.Creators.Headers.SurveyCreator(navigation, settings, existing).Next();
+                new Shared.Creators.Headers.SurveyCreator(navigation, settings, (Order)existing).Next();
                 return;
             }
 
@@ -79,11 +85,11 @@ namespace Shared.Ordering.Helpers
 
             if (new SettingsReader(settings).HomeScreen == "dashboard")
             {
-                page = new OrderDashboardView(existing);
+                page = new OrderDashboardView((Order)existing);
             }
             else
             {
-                page = OrderViewFactory.Create(existing);
+                page = OrderViewFactory.Create((Order)existing);
             }
 
             await navigation.PushAsync(page, false);

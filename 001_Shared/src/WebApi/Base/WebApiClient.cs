@@ -11,7 +11,8 @@ namespace Shared.WebApi.Base
     /// <summary>
     /// Posts a request as JSON to the supplier's service and reads the JSON answer. The service is
     /// the brand's ServiceURL, else the SERVICE_URL environment variable. Answers are kept in
-    /// ServiceCacheContainer for cacheMinutes (0 keeps none).
+    /// ServiceCacheContainer for cacheMinutes (0 keeps none); a delete always reaches the service,
+    /// and the answers kept before it are dropped.
     /// </summary>
     public class WebApiClient
     {
@@ -39,7 +40,8 @@ namespace Shared.WebApi.Base
             string body = JsonConvert.SerializeObject(request);
             string key = uri + "\n" + body;
             string text;
-            if (cacheMinutes <= 0 || !ServiceCacheContainer.TryGet(key, out text))
+            bool delete = uri.EndsWith("/delete");
+            if (cacheMinutes <= 0 || delete || !ServiceCacheContainer.TryGet(key, out text))
             {
                 using (var cancel = new CancellationTokenSource(TimeSpan.FromMilliseconds(timeoutMillis)))
                 using (var content = new StringContent(body, Encoding.UTF8, "application/json"))
@@ -48,7 +50,9 @@ namespace Shared.WebApi.Base
                     response.EnsureSuccessStatusCode();
                     text = await response.Content.ReadAsStringAsync();
                 }
-                if (cacheMinutes > 0)
+                if (delete)
+                    ServiceCacheContainer.Clear();
+                else if (cacheMinutes > 0)
                     ServiceCacheContainer.Set(key, text, TimeSpan.FromMinutes(cacheMinutes));
             }
             return JsonConvert.DeserializeObject<T>(text);

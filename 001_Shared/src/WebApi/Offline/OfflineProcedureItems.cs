@@ -35,8 +35,9 @@ namespace Shared.WebApi.Offline
                     detail.AddChild(new Option(child), typeof(Option));
                 foreach (var child in Rows("optionitems").Where(x => Text(x, "item") == detail.Number))
                     detail.AddChild(new OptionItem(child), typeof(OptionItem));
-                foreach (var child in Rows("quantitybreaks").Where(x => Text(x, "item") == detail.Number))
-                    detail.AddChild(new QuantityBreak(child), typeof(QuantityBreak));
+                // Largest quantity first: Price takes the first break that the quantity reaches.
+                foreach (var child in Rows("quantitybreaks").Where(x => Text(x, "item") == detail.Number).Select(x => new QuantityBreak(x)).OrderByDescending(x => x.Qty))
+                    detail.AddChild(child, typeof(QuantityBreak));
                 foreach (var child in Rows("images").Where(x => Text(x, "item") == detail.Number))
                     detail.AddChild(new Image(child), typeof(Image));
                 foreach (var child in Rows("components").Where(x => Text(x, "item") == detail.Number))

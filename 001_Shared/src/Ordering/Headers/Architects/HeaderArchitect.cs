@@ -41,5 +41,10 @@ namespace Shared.Ordering.Headers.Architects
         /// Set from the parameters; a temporary header is not kept once it is done with.
         /// </summary>
         public bool Temporary { get; set; }
+
+        /// <summary>
+        /// What a failed step calls, in every creator that carries on this creation.
+        /// </summary>
+        public Delegates.Delegates.OnHeaderProblemDelegate OnHeaderProblem { get; set; }
     }
 }
