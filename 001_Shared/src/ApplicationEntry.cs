@@ -17,6 +17,7 @@ namespace Shared
 
             if (settings != null && settings.IsDisabled)
             {
+                ViewModels.Startup.SplashViewModel.InitResources(settings);
                 app.MainPage = new StatusDisabledView();
                 return;
             }

@@ -95,6 +95,7 @@ namespace Tests.Jobs
             listener.Stop();
             var data = Activated(s => System.Text.RegularExpressions.Regex.Replace(s, "<DeviceId>.*</DeviceId>", "<DeviceId>tablet-7</DeviceId>"));
             var disabling = Server(url, JArray.Parse("[{\"deviceid\": \"tablet-7\", \"disabled\": true}]"));
+            string disabled;
             using (var phone = Phone.Start(server, data, o => o.ServerUrl = url))
             {
                 phone.WaitFor("page: HeaderView", 30000);
@@ -103,9 +104,15 @@ namespace Tests.Jobs
                 phone.Send("tap REACTIVATE");
                 phone.Send("tap Yes");
                 Phone.Activate(phone, "This device has been disabled.");
+                phone.Send("scan 1001");
                 phone.Send("wait 4500");
-                Assert.Contains("This device has been disabled.", phone.Show());
-
+                disabled = phone.Show();
+                Assert.Contains("This device has been disabled.", disabled);
+            }
+            // a cold start opens on the disabled screen, as the splash left it
+            using (var phone = Phone.Start(server, data, o => o.ServerUrl = url))
+            {
+                Assert.Equal(disabled, phone.WaitFor("This device has been disabled.", 30000));
                 disabling.StopAsync().GetAwaiter().GetResult();
                 var enabling = Server(url, new JArray());
                 try
@@ -130,9 +137,8 @@ namespace Tests.Jobs
                 phone.Send("theme light");
                 phone.Send("sleep");
                 phone.Send("resume");
-                phone.Send("tap ☰");
-                phone.Send("tap REPORT A PROBLEM");
-                phone.WaitFor("Having a problem?");
+                // the activity, which does not handle UiMode, is recreated: the app starts again
+                phone.WaitFor("page: HeaderView", 30000);
                 Assert.Equal("background: #FFFFFFFF", phone.Send("background"));
             }
         }

@@ -42,6 +42,7 @@ namespace AndroidDevice
 		readonly Thread mainThread;
 		Type activityType;
 		Activity activity;
+		UiMode createdUiMode;
 		bool background, finished;
 		Exception crash;
 		string dataWedgeAction;
@@ -137,6 +138,7 @@ namespace AndroidDevice
 					finished = true;
 				});
 				finished = background = false;
+				createdUiMode = Context.SystemResources.Configuration.UiMode;
 				activity.PerformCreate(null);
 				activity.PerformStart();
 				activity.PerformResume();
@@ -230,6 +232,13 @@ namespace AndroidDevice
 				case "resume":
 					if (finished) { StartActivity(); return ""; }
 					if (!background) return "";
+					// A night mode changed while it was away recreates an activity that does not handle UiMode itself.
+					if (createdUiMode != Context.SystemResources.Configuration.UiMode && (activityType.GetCustomAttribute<ActivityAttribute>().ConfigurationChanges & Android.Content.PM.ConfigChanges.UiMode) == 0)
+					{
+						OnMain(() => { activity.PerformDestroy(); return ""; });
+						StartActivity();
+						return "";
+					}
 					background = false;
 					OnMain(() => { activity.PerformRestart(); activity.PerformStart(); activity.PerformResume(); return ""; });
 					return "";

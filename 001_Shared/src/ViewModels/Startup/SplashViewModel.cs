@@ -155,7 +155,7 @@ namespace Shared.ViewModels.Startup
 
                 // Resources must be set up before branding values are written into them.
                 ResourceContainer.Init(Xamarin.Forms.Application.Current.Resources);
-                initResources();
+                InitResources(settings);
 
                 await Task.Delay(1000);
 
@@ -231,9 +231,9 @@ namespace Shared.ViewModels.Startup
 
         /// <summary>
         /// Brand flags are read before ApplyResources so the settings values below can override the
-        /// brand defaults.
+        /// brand defaults. The disabled screen of a cold start is set up the same way.
         /// </summary>
-        private void initResources()
+        internal static void InitResources(Settings settings)
         {
             bool useLogo = App.Brand.UseProcedureLogo;
             bool useBGColors = App.Brand.UseProcedureBackgroundColors;
@@ -251,7 +251,7 @@ namespace Shared.ViewModels.Startup
 
             if (useLogo)
             {
-                if (fileSystem.FileExists(reader.ClientLogo))
+                if (DependencyService.Get<IFileSystem>(DependencyFetchTarget.GlobalInstance).FileExists(reader.ClientLogo))
                 {
                     ResourceContainer.Set("clientLogo", reader.ClientLogo);
                 }

@@ -197,10 +197,10 @@ namespace Shared.Droid.Objects.Hardware
                             // example, "12 34\r\n" becomes "12 34".
                             decodedData = decodedData.Replace("\n", "").Replace("\r", "").Trim();
 
-                            // The main page must be a NavigationPage, or the cast throws. Only the
-                            // top page receives the scan, and only when it is a ELRANEXContentPage;
-                            // otherwise the scan is dropped.
-                            Page page = ((NavigationPage) Xamarin.Forms.Application.Current.MainPage).CurrentPage;
+                            // The page on screen (the navigation's top page, or the main page itself
+                            // when it stands alone) receives the scan, and only when it is a
+                            // ELRANEXContentPage; otherwise the scan is dropped.
+                            Page page = (Xamarin.Forms.Application.Current.MainPage as NavigationPage)?.CurrentPage ?? Xamarin.Forms.Application.Current.MainPage;
                             if (page is ELRANEXContentPage)
                             {
                                 ((ELRANEXContentPage) page).TryToFeedHookedInput(decodedData, -1, true);
