@@ -57,11 +57,14 @@ namespace Android.App
 			{
 				var results = new Permission[permissions.Length];
 				lock (GrantedPermissions)
+				{
 					for (int i = 0; i < permissions.Length; i++)
 					{
 						if (DeclaredPermissions.Contains(permissions[i])) GrantedPermissions.Add(permissions[i]);
 						results[i] = GrantedPermissions.Contains(permissions[i]) ? Permission.Granted : Permission.Denied;
 					}
+					System.IO.File.WriteAllLines(GrantsFile, GrantedPermissions);
+				}
 				OnRequestPermissionsResult(requestCode, permissions, results);
 			});
 		}

@@ -18,6 +18,8 @@ namespace Android.Content
 		internal static readonly Res.Resources SystemResources = new Res.Resources();
 		/// <summary>The manifest's uses-permission entries, and those of them granted.</summary>
 		internal static readonly HashSet<string> DeclaredPermissions = new HashSet<string>(), GrantedPermissions = new HashSet<string>();
+		/// <summary>Where the device keeps the grants across starts, as Android keeps them.</summary>
+		internal static string GrantsFile => System.IO.Path.Combine(FilesPath, "granted-permissions");
 
 		public const string AudioService = "audio";
 

@@ -40,6 +40,9 @@ namespace Server
                     double paid = payments.Where(x => text(x, "Number") == text(invoice, "number")).Sum(x => Convert.ToDouble(x["Paid"]));
                     invoice["balance"] = Convert.ToDouble(invoice["openbalance"]) - paid;
                 }
+                // A customer's Balance line is what its invoices still hold.
+                foreach (var header in data.Get("arheaders").Where(x => text(x, "label") == "Balance"))
+                    header["value"] = data.Get("arinvoices").Where(x => text(x, "customer") == text(header, "customer")).Sum(x => Convert.ToDouble(x["balance"])).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (kind == "order" || kind == "item")
             {

@@ -122,7 +122,7 @@ namespace Tests.Jobs
                 phone.WaitFor("| SENT");
                 phone.Send("tap DONE");
                 phone.WaitFor("page: HeaderView");
-                OpenAR(phone, "Praia Deli");
+                Assert.Contains("row: Balance | 0.00", OpenAR(phone, "Praia Deli"));
                 phone.Send("tap Invoices");
                 Assert.DoesNotContain("INV-9102", phone.WaitFor("page: ARInvoiceListView"));
             }

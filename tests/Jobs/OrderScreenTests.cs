@@ -50,9 +50,16 @@ namespace Tests.Jobs
                 {
                     phone.Send("tap BACK");
                     phone.WaitFor("page: HeaderView");
-                    Assert.Contains("COUNTS - " + kind.ToUpper(), Open(phone, kind));
+                    // the par multiple count opens the camera first
+                    Open(phone, kind, kind == "Par Multiple Count" ? "popup: CameraScanner" : "page: OrderView");
+                    if (kind == "Par Multiple Count")
+                        phone.Send("tap X");
+                    Assert.Contains("COUNTS - " + kind.ToUpper(), phone.WaitFor("page: OrderView"));
                     Key(phone, "1002", tile);
                 }
+                // the par multiple count's third plus, its ORDER column
+                phone.Send("tap \"tile_qty_plus\"#3");
+                Assert.Matches(@"label: ORDER\n(image.*\n)*label: 1\n", phone.Show());
             }
         }
 
@@ -85,7 +92,7 @@ namespace Tests.Jobs
         [Fact]
         public void CameraScan()
         {
-            using (var phone = Phone.StartActivated(server, o => o.Sdk = 22))
+            using (var phone = Phone.StartActivated(server))
             {
                 Open(phone);
                 phone.Send("tap circle_barcode");

@@ -83,7 +83,8 @@ namespace Tests.Jobs
             {
                 phone.WaitFor("User ID");
                 phone.Send("scan ");
-                Assert.Contains("entry: \"\" = \n", phone.Show() + "\n");
+                // the field stays empty, whether or not it has focus yet
+                Assert.Matches("entry: \"\" = ( \\(focused\\))?\n", phone.Show() + "\n");
                 phone.Send("scan 10\\r\\n01\\r\\n");
                 phone.WaitFor("PIN");
             }

@@ -25,6 +25,8 @@ namespace Tests.WebApi
 
             Assert.True(await send.Send(settings.User, "ar", new AR() { ID = 7, Sent = true }));
             Assert.Equal(60.0, (await new WebApiAR(settings).Get(settings.User, customers, new List<Type>())).Invoices.Single(x => x.Number == "INV-9002").Balance);
+            // deleted, so the job tests that share this server find Corner Market's invoices as they were
+            Assert.True(await send.Send(settings.User, "ar", new AR() { ID = 7, Deleted = true }));
         }
 
         [Fact]

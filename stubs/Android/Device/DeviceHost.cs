@@ -1,3 +1,4 @@
+// Stand-in for the device: the app's main thread and lifecycle, DataWedge, the CipherLab reader, printers, touches.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -111,6 +112,8 @@ namespace AndroidDevice
 					Context.DeclaredPermissions.Add(name);
 					if (options.Sdk < 23 || !dangerous.Contains(name)) Context.GrantedPermissions.Add(name);
 				}
+				// What the user granted before stays granted.
+				if (File.Exists(Context.GrantsFile)) Context.GrantedPermissions.UnionWith(File.ReadAllLines(Context.GrantsFile).Where(Context.DeclaredPermissions.Contains));
 			}
 			StartActivity();
 		}
@@ -266,6 +269,10 @@ namespace AndroidDevice
 		string Tap(string text)
 		{
 			Running();
+			// "TEXT"#N: the Nth of the elements showing TEXT, top to bottom
+			int nth = 1;
+			var m = System.Text.RegularExpressions.Regex.Match(text, "^\"(.*)\"#(\\d+)$");
+			if (m.Success) { text = m.Groups[1].Value; nth = Math.Max(1, int.Parse(m.Groups[2].Value)); }
 			var platform = Platform;
 			var dialog = platform.Dialogs.LastOrDefault();
 			if (dialog != null) return TapDialog(platform, dialog, text);
@@ -278,7 +285,7 @@ namespace AndroidDevice
 				return "tapped toolbar " + item.Text;
 			}
 
-			var target = First(platform, text);
+			var target = First(platform, text, nth);
 			for (Element e = Beneath(target.element); e != null && e != content.Parent; e = e.Parent)
 			{
 				// A later sibling laid over it with a tap gesture takes the touch first.
@@ -357,11 +364,11 @@ namespace AndroidDevice
 			throw new DeviceException("the dialog has no button " + text);
 		}
 
-		static (Element element, Cell row) First(Platform platform, string text)
+		static (Element element, Cell row) First(Platform platform, string text, int nth = 1)
 		{
 			var found = Screen.Find(platform, text);
 			if (found.Count == 0) throw new DeviceException("nothing on the screen shows " + text);
-			return found[0];
+			return found[Math.Min(nth, found.Count) - 1];
 		}
 
 		/// <summary>A touch on an input-transparent view falls to a view under it that fills their absolute layout (a tile's gesture frame).</summary>

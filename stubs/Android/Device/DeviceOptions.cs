@@ -1,3 +1,4 @@
+// Stand-in for the device: how it is set up before the app starts (data folder, server, API level, printers, theme).
 using System.Collections.Generic;
 
 namespace AndroidDevice

@@ -1,3 +1,4 @@
+// Stand-in for the device: drives it, in this process or as its own, one command a line (what the job tests use).
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -3,6 +3,7 @@
 //   show                      the top popup or page as text (labels, buttons, entries, switches,
 //                             list rows, images by source, open alert)
 //   tap TEXT                  the element, list row, toolbar item or alert button showing TEXT
+//                             ("TEXT"#N for the Nth of several showing it)
 //   longpress TEXT            a touch held 800 ms on what shows TEXT
 //   swipe left|right TEXT     a horizontal drag of 200 px over what shows TEXT
 //   type FIELD TEXT           FIELD: an entry's placeholder or text ("quoted" if it has spaces;

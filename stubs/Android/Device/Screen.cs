@@ -1,3 +1,4 @@
+// Stand-in for the device: the screen as text (the top popup or page, its labels, fields, rows, images and alerts).
 using System;
 using System.Collections.Generic;
 using System.Linq;
