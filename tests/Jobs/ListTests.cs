@@ -151,16 +151,7 @@ namespace Tests.Jobs
                     phone.WaitFor("page: OrderView");
                     phone.Send("tap BACK");
                     phone.WaitFor("page: HeaderView");
-                    phone.Send("tap START");
-                    phone.WaitFor("North Route");
-                    phone.Send("tap North Route");
-                    phone.WaitFor("Corner Market");
-                    phone.Send("tap Corner Market");
-                    phone.WaitFor("Counts");
-                    phone.Send("tap Counts");
-                    phone.WaitFor(kind);
-                    phone.Send("tap " + kind);
-                    phone.WaitFor("page: OrderView", 30000);
+                    OrderScreenTests.Open(phone, kind);
                     phone.Send("tap " + shortcut);
                     phone.WaitFor(page, 30000);
                 }

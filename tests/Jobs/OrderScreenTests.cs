@@ -16,7 +16,7 @@ namespace Tests.Jobs
         }
 
         /// <summary>An open order of Corner Market; a kind is one of the "Counts" types.</summary>
-        static string Open(Driver phone, string kind = null, string shows = "page: OrderView")
+        internal static string Open(Driver phone, string kind = null, string shows = "page: OrderView")
         {
             if (kind == null)
                 return Phone.StartOrder(phone);
