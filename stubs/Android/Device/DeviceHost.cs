@@ -162,7 +162,8 @@ namespace AndroidDevice
 			{
 				handler.Post(() =>
 				{
-					try { result = work(); }
+					// Android draws a page as it is added (its Appearing runs then), so no command finds one undrawn.
+					try { (activity as FormsAppCompatActivity)?.Platform?.Frame(); result = work(); }
 					catch (DeviceException e) { failed = e; }
 					catch (Exception e) { failed = new DeviceException("the app crashed: " + e.Message); crash = e; Android.Util.Log.Write('E', "AndroidRuntime", "FATAL EXCEPTION: main\n" + e); }
 					finally { done.Set(); }

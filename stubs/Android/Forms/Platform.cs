@@ -135,7 +135,7 @@ namespace Xamarin.Forms.Platform.Android
 		internal IVisualElementRenderer GetRenderer(VisualElement element) => element != null && renderers.TryGetValue(element, out var r) ? r : null;
 
 		/// <summary>A drawn frame: the page shown appears (the one before disappears) and each element on it has its renderer.</summary>
-		void Frame()
+		internal void Frame()
 		{
 			var root = ShownRoot;
 			if (root == null) return;
