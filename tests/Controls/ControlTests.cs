@@ -121,23 +121,45 @@ namespace Tests.Controls
                 order.Save();
                 var item = new Item(order, "A1");
                 item.ApplyDetails(JSON.Deserialize<ItemDetail>(@"{ ""Number"": ""A1"", ""IsOrderable"": true }"));
-                var platform = Device.PlatformServices;
-                var android = DispatchProxy.Create<IPlatformServices, OnAndroid>();
-                ((OnAndroid)(object)android).Inner = platform;
-                Device.PlatformServices = android;
-                ParTile tile;
-                try { tile = new ParTile() { BindingContext = new ParItemViewCellModel(item, (i, f) => { }) }; }
-                finally { Device.PlatformServices = platform; }
-                string Value(string header) => All(tile).OfType<AbsoluteLayout>().First(c => c.Children.OfType<Label>().Any(l => l.Text == header))
-                    .Children.OfType<Label>().Last().Text;
-                ColorizedButton Plus(string header) => All(tile).OfType<AbsoluteLayout>().First(c => c.Children.OfType<Label>().Any(l => l.Text == header))
-                    .Children.OfType<ColorizedButton>().Last();
-
-                for (int i = 0; i < 12; i++) Tap(Plus("PAR"));
-                for (int i = 0; i < 5; i++) Tap(Plus("ON HAND"));
-                Assert.Equal(("12", "5", "7"), (Value("PAR"), Value("ON HAND"), Value("ORDER")));
+                var tile = OnAndroidTile(() => new ParTile(), new ParItemViewCellModel(item, (i, f) => { }));
+                for (int i = 0; i < 12; i++) Tap(Plus(tile, "PAR"));
+                for (int i = 0; i < 5; i++) Tap(Plus(tile, "ON HAND"));
+                Assert.Equal(("12", "5", "7"), (Value(tile, "PAR"), Value(tile, "ON HAND"), Value(tile, "ORDER")));
                 Assert.Equal(7, item.Qty);
             }
         }
+
+        /// <summary>A column's wider decrement area shows only while its own minus button does: with a quantity to order and nothing on hand, nothing under the hidden on-hand minus takes a tap.</summary>
+        [Fact]
+        public void ParTilesKeepTheOnHandMinusAreaWithItsButton()
+        {
+            using (new TestDevice())
+            {
+                var order = new Order(new User(), new HeaderArchitect());
+                order.Save();
+                var item = new Item(order, "A1");
+                item.ApplyDetails(JSON.Deserialize<ItemDetail>(@"{ ""Number"": ""A1"", ""IsOrderable"": true }"));
+                item.ParQty = item.Qty = 3;
+                foreach (var tile in new[] { OnAndroidTile(() => new ParBuildTile(), new ParItemViewCellModel(item, (i, f) => { })),
+                    OnAndroidTile(() => new ParPercentTile(), new ParPercentItemViewCellModel(item, (i, f) => { })) })
+                {
+                    Assert.False(Column(tile, "ON HAND").Children.OfType<BoxView>().Single().IsVisible);
+                }
+            }
+        }
+
+        static View OnAndroidTile(System.Func<View> make, object model)
+        {
+            var platform = Device.PlatformServices;
+            var android = DispatchProxy.Create<IPlatformServices, OnAndroid>();
+            ((OnAndroid)(object)android).Inner = platform;
+            Device.PlatformServices = android;
+            try { var tile = make(); tile.BindingContext = model; return tile; }
+            finally { Device.PlatformServices = platform; }
+        }
+
+        static AbsoluteLayout Column(View tile, string header) => All(tile).OfType<AbsoluteLayout>().First(c => c.Children.OfType<Label>().Any(l => l.Text == header));
+        static string Value(View tile, string header) => Column(tile, header).Children.OfType<Label>().Last().Text;
+        static ColorizedButton Plus(View tile, string header) => Column(tile, header).Children.OfType<ColorizedButton>().Last();
     }
 }

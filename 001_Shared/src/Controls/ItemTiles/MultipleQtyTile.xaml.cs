@@ -268,11 +268,10 @@ namespace Shared.Controls.ItemTiles
             minusHelper.BackgroundColor = Color.Transparent;
             // This area sits under the minus button, which is added later, and reaches below it (Y
             // 78 to 158 against 61 to 121), so taps just under the minus button still decrement.
-            SetLayoutBounds(minusHelper, new Rectangle(1, 78, 70, 80));
+            SetLayoutBounds(minusHelper, new Rectangle(0, 78, 70, 80));
             SetLayoutFlags(minusHelper, AbsoluteLayoutFlags.XProportional);
-            // This binds to the shared ShowMinusButton, while the minus button binds to its own
-            // per-unit property.
-            minusHelper.SetBinding(VisualElement.IsVisibleProperty, "ShowMinusButton");
+            // This binds to the per-unit property, as the minus button does.
+            minusHelper.SetBinding(VisualElement.IsVisibleProperty, "Show" + unit + "MinusButton");
             var minusHelperTap = new TapGestureRecognizer();
             // Command names are built from the unit prefix, for example "UOM1" gives
             // "UOM1Decrement", so the binding context must expose both prefixed sets.

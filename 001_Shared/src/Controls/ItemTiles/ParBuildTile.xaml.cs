@@ -206,11 +206,11 @@ namespace Shared.Controls.ItemTiles
 
             tapProtector2 = CreateTapProtector();
             minusHelperOnHand = new BoxView { BackgroundColor = Color.Transparent };
-            minusHelperOnHand.SetBinding(VisualElement.IsVisibleProperty, "ShowMinusButton");
+            minusHelperOnHand.SetBinding(VisualElement.IsVisibleProperty, "ShowQOHMinusButton");
             var onHandMinusTap = new TapGestureRecognizer();
             onHandMinusTap.SetBinding(TapGestureRecognizer.CommandProperty, "QOHDecrement");
             minusHelperOnHand.GestureRecognizers.Add(onHandMinusTap);
-            tapProtector2.Children.Add(minusHelperOnHand, new Rectangle(1, 78, 70, 80), AbsoluteLayoutFlags.XProportional);
+            tapProtector2.Children.Add(minusHelperOnHand, new Rectangle(0, 78, 70, 80), AbsoluteLayoutFlags.XProportional);
             tapProtector2.Children.Add(CreateColumnHeader("ON HAND"), new Rectangle(0, 0, 56, 18), AbsoluteLayoutFlags.XProportional);
             var onHandMinusButton = new ColorizedButton { BackImage = TileImage(MinusImage), Margin = new Thickness(0, 0, 4, 0) };
             onHandMinusButton.SetBinding(VisualElement.IsVisibleProperty, "ShowQOHMinusButton");

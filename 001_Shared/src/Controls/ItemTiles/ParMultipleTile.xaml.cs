@@ -188,7 +188,7 @@ namespace Shared.Controls.ItemTiles
 			Children.Add(flagSub);
 
 			tapProtector = CreateTapProtector(180);
-			minusHelperPar = CreateMinusHelper("UOM2Decrement");
+			minusHelperPar = CreateMinusHelper("ShowUOM2MinusButton", "UOM2Decrement");
 			tapProtector.Children.Add(minusHelperPar);
 			var uom2Label = CreateUnitLabel();
 			uom2Label.SetBinding(Label.TextProperty, "UOM2");
@@ -199,7 +199,7 @@ namespace Shared.Controls.ItemTiles
 			Children.Add(tapProtector);
 
 			tapProtector2 = CreateTapProtector(120);
-			minusHelperOnHand = CreateMinusHelper("UOM1Decrement");
+			minusHelperOnHand = CreateMinusHelper("ShowUOM1MinusButton", "UOM1Decrement");
 			tapProtector2.Children.Add(minusHelperOnHand);
 			var uom1Label = CreateUnitLabel();
 			uom1Label.SetBinding(Label.TextProperty, "UOM1");
@@ -210,7 +210,7 @@ namespace Shared.Controls.ItemTiles
 			Children.Add(tapProtector2);
 
 			tapProtector3 = CreateTapProtector(60);
-			minusHelperOrdered = CreateMinusHelper("MinusCommand");
+			minusHelperOrdered = CreateMinusHelper("ShowMinusButton", "MinusCommand");
 			tapProtector3.Children.Add(minusHelperOrdered);
 			var orderLabel = CreateUnitLabel();
 			orderLabel.Text = "ORDER";
@@ -285,15 +285,14 @@ namespace Shared.Controls.ItemTiles
 		}
 
 		/// <summary>
-		/// This invisible 70x80 box enlarges the tap area for decrementing. Its visibility always
-		/// follows ShowMinusButton, even in the UOM1 and UOM2 columns that have their own minus
-		/// flags.
+		/// This invisible 70x80 box enlarges the tap area for decrementing. Its visibility
+		/// follows the column's own minus flag, as its minus button does.
 		/// </summary>
-		private static BoxView CreateMinusHelper(string commandPath)
+		private static BoxView CreateMinusHelper(string visiblePath, string commandPath)
 		{
 			var helper = new BoxView { BackgroundColor = Color.Transparent };
-			Place(helper, new Rectangle(1, 78, 70, 80), AbsoluteLayoutFlags.XProportional);
-			helper.SetBinding(VisualElement.IsVisibleProperty, "ShowMinusButton");
+			Place(helper, new Rectangle(0, 78, 70, 80), AbsoluteLayoutFlags.XProportional);
+			helper.SetBinding(VisualElement.IsVisibleProperty, visiblePath);
 			helper.GestureRecognizers.Add(CreateTap(commandPath));
 			return helper;
 		}

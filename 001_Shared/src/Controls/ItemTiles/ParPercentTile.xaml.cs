@@ -264,9 +264,9 @@ namespace Shared.Controls.ItemTiles
 			minusHelper = new BoxView { BackgroundColor = Color.Transparent };
 			// This transparent box is a larger decrement target, 70x80 against the 60x60 minus
 			// button. It is added first, so the buttons above it take taps where they overlap.
-			SetLayoutBounds(minusHelper, new Rectangle(1, 78, 70, 80));
+			SetLayoutBounds(minusHelper, new Rectangle(0, 78, 70, 80));
 			SetLayoutFlags(minusHelper, AbsoluteLayoutFlags.XProportional);
-			minusHelper.SetBinding(IsVisibleProperty, "ShowMinusButton");
+			minusHelper.SetBinding(IsVisibleProperty, showMinusBinding);
 			var minusHelperTap = new TapGestureRecognizer();
 			minusHelperTap.SetBinding(TapGestureRecognizer.CommandProperty, decrementCommand);
 			minusHelper.GestureRecognizers.Add(minusHelperTap);

@@ -242,8 +242,8 @@ namespace Shared.Controls.ItemTiles {
                 AddTapCommand(column, "TapPassthroughBlocker");
 
                 minusHelper.BackgroundColor = Color.Transparent;
-                Place(minusHelper, new Rectangle(1, 78, 70, 80), AbsoluteLayoutFlags.XProportional);
-                minusHelper.SetBinding(VisualElement.IsVisibleProperty, "ShowMinusButton");
+                Place(minusHelper, new Rectangle(0, 78, 70, 80), AbsoluteLayoutFlags.XProportional);
+                minusHelper.SetBinding(VisualElement.IsVisibleProperty, minusVisiblePath);
                 AddTapCommand(minusHelper, minusCommandPath);
                 column.Children.Add(minusHelper);
 
