@@ -26,6 +26,27 @@ namespace Tests.Model
             Assert.True(detail.HasComponents);
             Assert.Equal("Bolt", detail.ComponentList[0].Description);
             Assert.Equal(("Pack", "12", "#FF0000"), (detail.DisplayList[0].Field, detail.DisplayList[0].Value, detail.DisplayList[0].Color));
+
+            var bare = JSON.Deserialize<Option>(@"{ ""Key"": ""note"", ""Value"": ""x"" }");
+            Assert.Equal("", bare.ValueDescription);
+            Assert.Contains("note", JSON.Serialize(bare));
+        }
+
+        /// <summary>The earlier app's item: option defaults are kept, an empty image list reads as none, and a line with several details and no order shows as a multiple.</summary>
+        [Fact]
+        public void LegacyItemKeepsDefaultsAndShowsAMultipleWithoutAnOrder()
+        {
+            var detail = new Shared.Legacy.Objects.ItemDetail() { Number = "A1", IsOrderable = true, Images = "",
+                Options = @"[ { ""Key"": ""color"", ""DefaultValue"": ""R"" }, { ""Key"": ""note"" } ]" };
+            var item = new Shared.Legacy.Objects.Item(detail);
+            var result = Assert.Single(item.OptionResults);
+            Assert.Equal(("color", "R"), (result.Key, result.Value));
+            Assert.Equal((false, ""), (detail.ImageExists, detail.ImageLink));
+
+            item.ItemDetails.Add(detail.Clone());
+            var background = new Shared.Legacy.Objects.ItemBackgroundHelper(item);
+            Assert.Equal(new Xamarin.Forms.Color(0.94, 0, 0, 1), background.BackColor);
+            Assert.Equal("MULTIPLE", background.WatermarkText);
         }
 
         [Fact]

@@ -42,6 +42,20 @@ namespace Tests.Model
             }
         }
 
+        /// <summary>The earlier app's settings keep their helper library: each library reads to its own end.</summary>
+        [Fact]
+        public void LegacyHelperLibrariesSurviveARoundTrip()
+        {
+            var libraries = new[] { new Shared.Legacy.Data.HelperLibrary(), new Shared.Legacy.Data.HelperLibrary(), new Shared.Legacy.Data.HelperLibrary() };
+            libraries[0].Add("a", "1");
+            libraries[2].Add("c", "3");
+            var serializer = new System.Xml.Serialization.XmlSerializer(libraries.GetType());
+            var writer = new System.IO.StringWriter();
+            serializer.Serialize(writer, libraries);
+            var read = (Shared.Legacy.Data.HelperLibrary[])serializer.Deserialize(new System.IO.StringReader(writer.ToString()));
+            Assert.Equal(("1", 0, "3"), (read[0].Get("a"), read[1].Library.Count, read[2].Get("c")));
+        }
+
         [Fact]
         public void OrderWithItemsSurvivesReopen()
         {

@@ -32,6 +32,7 @@ namespace Shared.Legacy.Data
 
             // ReadXml expects the wrapper element that WriteXml writes, so the two must change
             // together.
+            bool noPairs = reader.IsEmptyElement;
             reader.ReadStartElement("i");
 
             // Reads pairs until the closing i element; a duplicate key makes Add throw and aborts
@@ -49,7 +50,9 @@ namespace Shared.Legacy.Data
                 reader.MoveToContent();
             }
 
-            // Consumes the closing i tag; the enclosing end tag is left for the outer serializer.
+            // Consumes the closing i tag (an empty i has none), then the dictionary's own end tag.
+            if (!noPairs)
+                reader.ReadEndElement();
             reader.ReadEndElement();
         }
 

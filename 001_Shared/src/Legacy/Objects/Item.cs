@@ -469,6 +469,7 @@ namespace Shared.Legacy.Objects
 			{
 				OptionResult optionResult = new OptionResult(option);
 				optionResult.Value = option.DefaultValue;
+				OptionResults.Add(optionResult);
 			}
 		}
 		

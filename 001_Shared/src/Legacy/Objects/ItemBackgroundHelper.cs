@@ -77,7 +77,7 @@ namespace Shared.Legacy.Objects
 						{
 							return new Color(0.55, 0.55, 0.55, 1); //Gray 1 - Canceled, Shipped or Not Warehouse Ready
 						}
-						else if ((item.Multiple) && (!item.Order.SuppressAlerts))
+						else if ((item.Multiple) && (item.Order == null || !item.Order.SuppressAlerts))
 						{
 							return new Color(0.94, 0, 0, 1); //Red 1 - This product is a multiple of the Pack size... Only valid if NOT in a prebook because can happen
 						}
@@ -177,9 +177,8 @@ namespace Shared.Legacy.Objects
 				if (itemDetail != null && !string.IsNullOrEmpty(itemDetail.WatermarkText)) return itemDetail.WatermarkText;
 
 				if (!item.Orderable) return "UNORDERABLE";
-				// As in BackColor, this reads item.Order without a null check when Multiple is
-				// true.
-				if ((item.Multiple) && (!item.Order.SuppressAlerts)) return "MULTIPLE";
+				// As in BackColor, an item without an order has no alerts suppressed.
+				if ((item.Multiple) && (item.Order == null || !item.Order.SuppressAlerts)) return "MULTIPLE";
 				if (item.HasSubstitute) return "SUBSTITUTE";
 				if (itemDetail != null && itemDetail.ForceOutList.Count > 0) return "PREBOOK/RESERVE";
 				if (item.Favorite) return "FAVORITE";

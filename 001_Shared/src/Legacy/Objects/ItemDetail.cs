@@ -455,7 +455,7 @@ namespace Shared.Legacy.Objects
 			{
 				// This tests the raw Images string and then ImageList. A non-empty string whose
 				// JSON decodes to null still gives an empty list, not a null one.
-				if (Images == null) return false;
+				if (string.IsNullOrEmpty(Images)) return false;
 				if (ImageList.Count == 0) return false;
 				return true;
 			}
@@ -471,7 +471,7 @@ namespace Shared.Legacy.Objects
 		{
 			get
 			{
-				if (Images == null) return "";
+				if (string.IsNullOrEmpty(Images)) return "";
 				if (ImageList.Count == 0) return "";
 				return ImageList[0].FileName;
 			}
@@ -959,7 +959,8 @@ namespace Shared.Legacy.Objects
 		public ItemDetail Clone(bool keepId = false)
 		{
 			// MemberwiseClone is shallow, so the clone shares every cached list except the two
-			// cleared below. Its Options, Display and back-references are those of the original.
+			// cleared below, and gets its own option lookup. Its Options, Display and
+			// back-references are those of the original.
 			var clone = this.MemberwiseClone() as ItemDetail;
 
 			if(!keepId)
@@ -970,6 +971,7 @@ namespace Shared.Legacy.Objects
 			// strings are set.
 			clone.displayList = null; //Force re-build Display List
 			clone.optionList = null; //Force re-build OptionList
+			clone.optionLookup = new Dictionary<string, Option>();
 
 		    return clone;
 	    }

@@ -26,8 +26,7 @@ namespace Shared.Ordering.Elements.Auxiliary
         }
 
         /// <summary>
-        /// Only this constructor creates OptionItems. The other two leave it null, and
-        /// ValueDescription needs it to be non-null.
+        /// Reads an option from a raw data row.
         /// </summary>
         public Option(Dictionary<String, object> row)
         {
@@ -98,7 +97,7 @@ namespace Shared.Ordering.Elements.Auxiliary
         /// Not a SQLite column, but still serialized, so items travel inside OptionBlob.
         /// </summary>
         [IgnoreAttribute]
-        public List<OptionItem> OptionItems { get; set; }
+        public List<OptionItem> OptionItems { get; set; } = new List<OptionItem>();
 
         /// <summary>
         /// The legacy details the option was added to; not stored or serialized, as it points back.
