@@ -93,6 +93,11 @@ namespace Tests.Jobs
                 Assert.Contains("row: #INV-9001 | 2026-11-02 | Invoice 9001 | 250.00 | 100.00", screen);
                 Assert.Contains("row: #INV-9002 | 2026-11-20 | Invoice 9002 | 100.00 | 100.00", screen);
                 Assert.Contains("label: Applied:\nlabel: 200.00\nlabel: Paid: \nlabel: 200.00\nlabel: Difference:\nlabel: 0.00", screen);
+                // Reopened and applied again, an invoice keeps what it had.
+                phone.Send("tap INV-9001");
+                phone.WaitFor("page: ARPayInvoiceView");
+                phone.Send("tap APPLY");
+                Assert.Contains("row: #INV-9001 | 2026-11-02 | Invoice 9001 | 250.00 | 100.00", phone.WaitFor("page: ARInvoiceListView"));
             }
         }
 

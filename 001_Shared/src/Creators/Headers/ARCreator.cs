@@ -16,6 +16,8 @@ namespace Shared.Creators.Headers
     /// </summary>
     public class ARCreator
     {
+        public Delegates.Delegates.OnHeaderCreatedDelegate HeaderCreated;
+
         private INavigation navigation;
         private Settings settings;
         private AR ar;
@@ -64,6 +66,7 @@ namespace Shared.Creators.Headers
                 ar.Initialize(payments);
 
                 HeaderContainer.Add(ar);
+                HeaderCreated?.Invoke(ar);
                 await LoadingPage.Hide();
             }
 

@@ -298,11 +298,17 @@ namespace Shared.Ordering.Creators
 
                 ParameterReader reader = new ParameterReader(architect.Parameters);
 
-                // The header type read from the parameters picks the creator. Only the survey and
-                // order creators are given HeaderCreated here.
+                // The header type read from the parameters picks the creator, and each is given
+                // HeaderCreated.
                 if (reader.TypeOfHeader == TypeOfHeader.AR)
                 {
-                    new ARCreator(navigation, settings, new AR(settings.User, architect)).Next();
+                    new ARCreator(navigation, settings, new AR(settings.User, architect))
+                    {
+                        HeaderCreated = (obj) =>
+                        {
+                            OnHeaderCreated?.Invoke(obj);
+                        }
+                    }.Next();
                 }
                 else if (reader.TypeOfHeader == TypeOfHeader.Survey)
                 {

@@ -157,6 +157,10 @@ namespace Shared.ViewModels.AccountsReceivable
 
             parameterReader = new ParameterReader(ar.Parameters);
 
+            // An invoice that already has an amount applied opens with that amount.
+            if (payment.Paid != 0)
+                Paid = payment.Paid.ToString("F2");
+
             ApplyCommand = new TapCommand(applyMethod);
             FullCommand = new TapCommand(fullMethod);
 
