@@ -1,6 +1,11 @@
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Shared.Helpers.Devices;
 using Tests.WebApi;
 using Xunit;
@@ -82,14 +87,7 @@ namespace Tests.Jobs
                 var deviceId = Regex.Match(setup, "row: DeviceId \\| ([0-9a-f-]{36})").Groups[1].Value;
                 Assert.NotEmpty(deviceId);
 
-                phone.Send("tap REACTIVATE");
-                phone.WaitFor("alert: Proceed?");
-                phone.Send("tap Yes");
-                foreach (var page in new[] { "entry: \"\" = 1001", "label: PIN", "row: South", "Email", "Phone", "Bruno Lima", "Print receipts" })
-                {
-                    phone.WaitFor(page);
-                    phone.Send(page == "row: South" ? "tap South" : "tap NEXT");
-                }
+                Reactivate(phone);
                 phone.WaitFor("page: HeaderView", 30000);
                 phone.Send("tap ☰");
                 phone.Send("tap USER SETUP");
@@ -97,6 +95,55 @@ namespace Tests.Jobs
                 Assert.Contains("row: Route | S", setup);
                 Assert.Contains("row: DeviceId | " + deviceId, setup);
             }
+        }
+
+        /// <summary>From USER SETUP's REACTIVATE through every prompt, taking route South.</summary>
+        static void Reactivate(AndroidDevice.Driver phone)
+        {
+            phone.Send("tap REACTIVATE");
+            phone.WaitFor("alert: Proceed?");
+            phone.Send("tap Yes");
+            foreach (var page in new[] { "entry: \"\" = 1001", "label: PIN", "row: South", "Email", "Phone", "Bruno Lima", "Print receipts" })
+            {
+                phone.WaitFor(page);
+                phone.Send(page == "row: South" ? "tap South" : "tap NEXT");
+            }
+        }
+
+        /// <summary>A reactivation whose configuration does not come keeps what the device had: it starts activated again.</summary>
+        [Fact]
+        public void ReactivationWithoutConfigurationKeepsTheDevice()
+        {
+            var data = Phone.ActivatedData(server);
+            // The server stand-in, but for its configuration, which does not answer.
+            var relay = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            var client = new HttpClient();
+            relay.Run(async c =>
+            {
+                if (c.Request.Path == "/user/configuration")
+                {
+                    c.Response.StatusCode = 503;
+                    return;
+                }
+                var content = new StreamContent(c.Request.Body);
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                var answer = await client.PostAsync(server.Url + c.Request.Path, content);
+                c.Response.StatusCode = (int)answer.StatusCode;
+                await answer.Content.CopyToAsync(c.Response.Body);
+            });
+            relay.StartAsync().Wait();
+            using (var phone = Phone.Start(server, data, o => o.ServerUrl = relay.Urls.First()))
+            {
+                phone.WaitFor("page: HeaderView", 30000);
+                phone.Send("tap ☰");
+                phone.Send("tap USER SETUP");
+                phone.WaitFor("CURRENT SETUP");
+                Reactivate(phone);
+                phone.WaitFor("We were unable to receive a response from the activation services.", 30000);
+            }
+            relay.StopAsync().Wait();
+            using (var phone = Phone.Start(server, data))
+                phone.WaitFor("page: HeaderView", 30000);
         }
 
         [Fact]

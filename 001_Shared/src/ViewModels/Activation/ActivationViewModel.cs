@@ -108,25 +108,23 @@ namespace Shared.ViewModels.Activation
             }
             else
             {
-                // From here on there are no more prompts. Cached data, the local database file and
-                // the saved settings are removed before the new configuration is fetched, so
-                // nothing from a previous activation is carried over.
+                // From here on there are no more prompts. Once the new configuration has come,
+                // cached data, the local database file and the saved settings are removed, so
+                // nothing from a previous activation is carried over; a failed request keeps them.
                 await ShowWaitScreen("configuring...");
 
-                HeaderContainer.Clear();
-                ServiceCacheContainer.Clear();
-
-                string dbPath = DependencyService.Get<IFileSystem>().Path + "/mobiair.db";
-                DependencyService.Get<IFileSystem>().Delete(dbPath);
-
-                string settingsPath = DependencyService.Get<IFileSystem>().Path + "/settings.xml";
-                DependencyService.Get<IFileSystem>().Delete(settingsPath);
-
-                // The local database and settings file are deleted before this call, so if it
-                // fails the device is left without them.
-                response = await api.Configuration(newSettings.User);
+                response = await api.Configuration(newSettings.User) ?? ActivateResponseRev.NullResponse();
                 if (response.Status == 1)
                 {
+                    HeaderContainer.Clear();
+                    ServiceCacheContainer.Clear();
+
+                    string dbPath = DependencyService.Get<IFileSystem>().Path + "/mobiair.db";
+                    DependencyService.Get<IFileSystem>().Delete(dbPath);
+
+                    string settingsPath = DependencyService.Get<IFileSystem>().Path + "/settings.xml";
+                    DependencyService.Get<IFileSystem>().Delete(settingsPath);
+
                     // Configuration values overwrite user properties with the same key and add the
                     // rest.
                     foreach (Info userInfo in response.Configuration.UserInfo)
