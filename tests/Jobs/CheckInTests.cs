@@ -35,6 +35,13 @@ namespace Tests.Jobs
             {
                 var screen = phone.WaitFor("Tote 2 (0/0)");
                 Assert.Contains("Tote 1 (0/0)", screen);
+                // A scanned code finds its tote whatever its case.
+                phone.Send("tap circle_barcode");
+                phone.WaitFor("popup: CameraScanner");
+                phone.Send("camera TOTE 2");
+                phone.WaitFor("Package 1 (0/0)");
+                phone.Send("back");
+                phone.WaitFor("Tote 1 (0/0)");
                 phone.Send("type \"search or scan tote/package\" tote 2");
                 Assert.DoesNotContain("Tote 1", phone.Show());
                 phone.Send("enter");

@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 
 using Shared.WebApi.Base;
@@ -9,7 +8,7 @@ using AirServices.DTO.Responses;
 namespace Shared.WebApi
 {
     /// <summary>
-    /// The published version of the app; a failure gives a response with no version.
+    /// The published version of the app; a failure to reach the server throws.
     /// </summary>
     public class WebApiVersion : WebApiClient
     {
@@ -21,14 +20,7 @@ namespace Shared.WebApi
 
         public async Task<VersionResponse> Published(User user)
         {
-            VersionResponse response = null;
-            try
-            {
-                response = await Post<VersionResponse>(url + "/version/get", new StatusRequest() { User = user });
-            }
-            catch (Exception)
-            {
-            }
+            var response = await Post<VersionResponse>(url + "/version/get", new StatusRequest() { User = user });
             return response ?? new VersionResponse();
         }
     }

@@ -28,8 +28,8 @@ namespace Shared.Helpers.Devices
         }
 
         /// <summary>
-        /// A version either side cannot parse, or no answer from the server, counts as no new
-        /// version.
+        /// A version either side cannot parse counts as no new version; no answer from the server
+        /// throws.
         /// </summary>
         public async Task<PublishedVersion> Check()
         {

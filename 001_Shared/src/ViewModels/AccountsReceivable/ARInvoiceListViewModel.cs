@@ -202,7 +202,7 @@ namespace Shared.ViewModels.AccountsReceivable
                 await navigation.PushAsync(instructionView, false);
             }
             else
-                base.SlideoutAction(obj);
+                await base.SlideoutAction(obj);
         }
 
         public override void BackMethod()

@@ -268,7 +268,7 @@ namespace Shared.ViewModels.AccountsReceivable
             {
                 // The base action is not awaited, so this method can return before that navigation
                 // finishes.
-                base.SlideoutAction(obj);
+                await base.SlideoutAction(obj);
             }
 
         }

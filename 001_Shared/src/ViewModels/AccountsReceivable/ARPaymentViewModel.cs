@@ -287,7 +287,7 @@ namespace Shared.ViewModels.AccountsReceivable
                 CheckNumber = "";
             } else
             {
-                base.SlideoutAction(obj);
+                await base.SlideoutAction(obj);
             }
          
         }

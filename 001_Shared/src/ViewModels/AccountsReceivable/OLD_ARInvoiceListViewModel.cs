@@ -245,7 +245,7 @@ namespace Shared.ViewModels.AccountsReceivable
             }
             else
             {
-                base.SlideoutAction(obj);
+                await base.SlideoutAction(obj);
             }
         }
 

@@ -251,11 +251,10 @@ namespace Shared.ViewModels.Base
             return true;
         }
 
-        private void slideoutMethod(Object obj)
+        private async void slideoutMethod(Object obj)
         {
-            // Discards the task SlideoutAction returns, so the command finishes before the action
-            // does.
-            SlideoutAction(obj);
+            // Awaits the action, so a failure in it is not lost.
+            await SlideoutAction(obj);
         }
 
         public virtual async Task SlideoutAction(Object obj)
@@ -282,22 +281,28 @@ namespace Shared.ViewModels.Base
                     navigation.PushAsync(activationSettingsView, false);
                     break;
                 case "view history":
-                    // The wait screen covers the catalogue request and is hidden only after the
-                    // history page is pushed.
+                    // The wait screen covers the catalogue request and is hidden once the history
+                    // page is pushed, or once that fails.
                     await ShowWaitScreen("retrieving history...");
-                    var baseHistoryList = new List<Shared.Ordering.Auxiliary.Category>();
-                    baseHistoryList.Add(new Shared.Ordering.Auxiliary.Category("VIEW HISTORY"));
-                    var readOnlyOrder = new Order();
-                    readOnlyOrder.Locked = true;
-                    // If the user has no UserId property, the customer number is null.
-                    var userId = settings.User.Properties.FirstOrDefault(x => x.Key == "UserId")?.Value;
-                    readOnlyOrder.Customers.Add(new Shared.Ordering.Auxiliary.Customer { Number = userId });
-                    readOnlyOrder.Types.Add(new Shared.Ordering.Auxiliary.Type { Value = "VIEW HISTORY" });
-                    var webApiCategory = new WebApiCategory(settings);
-                    catalogResponse = await webApiCategory.Get(settings.User, null, baseHistoryList);
-                    readOnlyCategoryView = new ReadOnlyCategoryView(readOnlyOrder, catalogResponse.CategorySet, catalogResponse.Categories, baseHistoryList);
-                    await navigation.PushAsync(readOnlyCategoryView, false);
-                    await HideWaitScreen();
+                    try
+                    {
+                        var baseHistoryList = new List<Shared.Ordering.Auxiliary.Category>();
+                        baseHistoryList.Add(new Shared.Ordering.Auxiliary.Category("VIEW HISTORY"));
+                        var readOnlyOrder = new Order();
+                        readOnlyOrder.Locked = true;
+                        // If the user has no UserId property, the customer number is null.
+                        var userId = settings.User.Properties.FirstOrDefault(x => x.Key == "UserId")?.Value;
+                        readOnlyOrder.Customers.Add(new Shared.Ordering.Auxiliary.Customer { Number = userId });
+                        readOnlyOrder.Types.Add(new Shared.Ordering.Auxiliary.Type { Value = "VIEW HISTORY" });
+                        var webApiCategory = new WebApiCategory(settings);
+                        catalogResponse = await webApiCategory.Get(settings.User, null, baseHistoryList);
+                        readOnlyCategoryView = new ReadOnlyCategoryView(readOnlyOrder, catalogResponse.CategorySet, catalogResponse.Categories, baseHistoryList);
+                        await navigation.PushAsync(readOnlyCategoryView, false);
+                    }
+                    finally
+                    {
+                        await HideWaitScreen();
+                    }
                     break;
                 case "report a problem":
                     pageSafeView = new PageSafeView(false, "");
@@ -356,49 +361,61 @@ namespace Shared.ViewModels.Base
                         break;
                     postedOrder = PrintableObject as Order;
                     await ShowWaitScreen("printing receipt...");
-                    var receipt = settings.Bluetooth.ReceiptFormat.Construct(postedOrder, null);
-                    // receipts should only be single pages, but use user/supplier defined delay anyway
-                    int delaym = 800;
-                    // The delay defaults to 800 ms. Any exception while reading the order's
-                    // parameters keeps that default.
-                    try { var parameterReader = new ParameterReader(postedOrder.Parameters); delaym = parameterReader.PrintingDelayMillis; } catch { }
-                    await DependencyService.Get<IBluetooth>().SendData(settings.Bluetooth.PrinterName, receipt, delaym);
-                    await HideWaitScreen();
+                    try
+                    {
+                        var receipt = settings.Bluetooth.ReceiptFormat.Construct(postedOrder, null);
+                        // receipts should only be single pages, but use user/supplier defined delay anyway
+                        int delaym = 800;
+                        // The delay defaults to 800 ms. Any exception while reading the order's
+                        // parameters keeps that default.
+                        try { var parameterReader = new ParameterReader(postedOrder.Parameters); delaym = parameterReader.PrintingDelayMillis; } catch { }
+                        await DependencyService.Get<IBluetooth>().SendData(settings.Bluetooth.PrinterName, receipt, delaym);
+                    }
+                    finally
+                    {
+                        await HideWaitScreen();
+                    }
                     break;
                 case "print tags":
                     if (settings.Bluetooth.LabelFormat == null)
                         break;
                     postedOrder = PrintableObject as Order;
                     await ShowWaitScreen("printing labels...");
-                    var printerName = settings.Bluetooth.PrinterName;
-                    // On iOS tags are addressed by PrinterAddress. The receipt and single-tag
-                    // paths always use PrinterName.
-                    if (Device.RuntimePlatform == Device.iOS)
+                    try
                     {
-                        printerName = settings.Bluetooth.PrinterAddress;
-                    }
-                    int delay = 800;
-                    try { var parameterReader = new ParameterReader(postedOrder.Parameters); delay = parameterReader.PrintingDelayMillis; } catch { }
-                    // Each item that passes CanPrintTag is sent separately, with the delay applied
-                    // per send.
-                    foreach (var orderItem in postedOrder.All())
-                    {
-                        item = orderItem;
-                        var printHelper = new PrintHelper(item);
-                        if (printHelper.CanPrintTag())
+                        var printerName = settings.Bluetooth.PrinterName;
+                        // On iOS tags are addressed by PrinterAddress. The receipt and single-tag
+                        // paths always use PrinterName.
+                        if (Device.RuntimePlatform == Device.iOS)
                         {
-                            var tag = settings.Bluetooth.LabelFormat.Construct(item);
-                            await DependencyService.Get<IBluetooth>().SendData(printerName, tag, delay);
-                            // Printed is set and saved only the first time, so reprinting the same
-                            // item saves nothing.
-                            if (!item.Printed)
+                            printerName = settings.Bluetooth.PrinterAddress;
+                        }
+                        int delay = 800;
+                        try { var parameterReader = new ParameterReader(postedOrder.Parameters); delay = parameterReader.PrintingDelayMillis; } catch { }
+                        // Each item that passes CanPrintTag is sent separately, with the delay applied
+                        // per send.
+                        foreach (var orderItem in postedOrder.All())
+                        {
+                            item = orderItem;
+                            var printHelper = new PrintHelper(item);
+                            if (printHelper.CanPrintTag())
                             {
-                                item.Printed = true;
-                                item.Save(true);
+                                var tag = settings.Bluetooth.LabelFormat.Construct(item);
+                                await DependencyService.Get<IBluetooth>().SendData(printerName, tag, delay);
+                                // Printed is set and saved only the first time, so reprinting the same
+                                // item saves nothing.
+                                if (!item.Printed)
+                                {
+                                    item.Printed = true;
+                                    item.Save(true);
+                                }
                             }
                         }
                     }
-                    await HideWaitScreen();
+                    finally
+                    {
+                        await HideWaitScreen();
+                    }
                     break;
                 case "print tag":
                     if (settings.Bluetooth.LabelFormat == null)
@@ -409,17 +426,23 @@ namespace Shared.ViewModels.Base
                     if (!printHelperItem.CanPrintTag())
                         break;
                     await ShowWaitScreen("printing tag...");
-                    var tagmsg = settings.Bluetooth.LabelFormat.Construct(item);
-                    int delayms = 800;
-                    // The delay comes from the parameters of the item's parent order.
-                    try { var parameterReader = new ParameterReader(item.Order.Parameters); delayms = parameterReader.PrintingDelayMillis; } catch { }
-                    await DependencyService.Get<IBluetooth>().SendData(settings.Bluetooth.PrinterName, tagmsg, delayms);
-                    if (!item.Printed)
+                    try
                     {
-                        item.Printed = true;
-                        item.Save(true);
+                        var tagmsg = settings.Bluetooth.LabelFormat.Construct(item);
+                        int delayms = 800;
+                        // The delay comes from the parameters of the item's parent order.
+                        try { var parameterReader = new ParameterReader(item.Order.Parameters); delayms = parameterReader.PrintingDelayMillis; } catch { }
+                        await DependencyService.Get<IBluetooth>().SendData(settings.Bluetooth.PrinterName, tagmsg, delayms);
+                        if (!item.Printed)
+                        {
+                            item.Printed = true;
+                            item.Save(true);
+                        }
                     }
-                    await HideWaitScreen();
+                    finally
+                    {
+                        await HideWaitScreen();
+                    }
                     break;
             }
         }
@@ -515,8 +538,10 @@ namespace Shared.ViewModels.Base
             }
             catch
             {
-                // Any failure only hides the wait screen and shows no message, in both modes.
+                // Any failure hides the wait screen; a check the user asked for says it failed.
                 await LoadingPage.Hide();
+                if (!isInBackground)
+                    await DisplayAlert("Update Check Failed", "Sorry, but we were unable to check for application updates.", "Okay");
             }
         }
     }

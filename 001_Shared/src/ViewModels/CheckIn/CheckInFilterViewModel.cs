@@ -154,9 +154,9 @@ namespace Shared.ViewModels.CheckIn
             SearchText = "";
             NotifyPropertyChanged("SearchText");
 
-            // The description is lower-cased but the scanned text is not, so only lower-case or
-            // digit text can match; the first match wins.
-            var filter = filters.FirstOrDefault(x => x.Description.ToLower().Contains(trimmed));
+            // The description and the scanned text are both lower-cased, so case does not matter;
+            // the first match wins.
+            var filter = filters.FirstOrDefault(x => x.Description.ToLower().Contains(trimmed.ToLower()));
 
             if (filter != null)
             {

@@ -378,6 +378,8 @@ namespace Shared.ViewModels.Dashboards
 
 		private async void help()
 		{
+			EnableAutoPlay = false;
+
 			var page = new PageHelpView("DASHBOARD");
 
 			await navigation.PushAsync(page, false);
@@ -385,6 +387,7 @@ namespace Shared.ViewModels.Dashboards
 
 		private async void showCart(bool showCamera)
 		{
+			EnableAutoPlay = false;
 
 			await ShowWaitScreen("loading cart...");
 
@@ -432,11 +435,11 @@ namespace Shared.ViewModels.Dashboards
 			}
 
 			var web = new WebApiItem(settings);
-			// Searches within the dashboard item's categories, and the last category is passed as
-			// the current one.
+			// Searches within the dashboard item's categories, and the last category, if any, is
+			// passed as the current one.
 			var response = await web.Search(settings.User, order, new Filter(categories), "");
 
-			var list = new CategoryItemListView(order, categories.Last(), response.ItemSetDisplay, response.ItemDetails, true, true);
+			var list = new CategoryItemListView(order, categories.LastOrDefault(), response.ItemSetDisplay, response.ItemDetails, true, true);
 			await navigation.PushAsync(list, false);
 
 			await HideWaitScreen();

@@ -231,9 +231,9 @@ namespace Shared.ViewModels.Ordering
                 return;
             }
 
-            // A scanned item takes this view's filter abbreviation. It is saved only when the
-            // value actually changes.
-            if (item.Details.CheckInFilter != filter.Abbrev)
+            // A scanned item takes this view's filter abbreviation, unless this view lists every
+            // tote. It is saved only when the value actually changes.
+            if (filter.Abbrev != "*" && item.Details.CheckInFilter != filter.Abbrev)
             {
                 item.Details.CheckInFilter = filter.Abbrev;
                 item.Save(true);
@@ -281,7 +281,7 @@ namespace Shared.ViewModels.Ordering
             }
             else
             {
-                base.SlideoutAction(obj);
+                await base.SlideoutAction(obj);
             }
         }
 

@@ -345,7 +345,7 @@ namespace Shared.ViewModels.Ordering
             }
             else
             {
-                base.SlideoutAction(obj);
+                await base.SlideoutAction(obj);
             }
         }
 

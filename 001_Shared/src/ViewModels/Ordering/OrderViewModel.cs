@@ -924,7 +924,7 @@ namespace Shared.ViewModels.Ordering
             }
 
             // Any action not handled above goes to the base class.
-            base.SlideoutAction(obj);
+            await base.SlideoutAction(obj);
         }
 
         /// <summary>
@@ -1295,10 +1295,11 @@ namespace Shared.ViewModels.Ordering
             double milliseconds = 0;
             string value = getSearchValue(out milliseconds);
 
-            // An entry made only of carriage returns, line feeds or tabs ends up empty here and
-            // returns without re-enabling the reader.
+            // An entry made only of carriage returns, line feeds or tabs ends up empty here; it
+            // turns the reader back on and searches nothing.
             if (string.IsNullOrEmpty(value))
             {
+                enableReader();
                 return null;
             }
 

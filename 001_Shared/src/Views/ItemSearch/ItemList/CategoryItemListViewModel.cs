@@ -15,7 +15,7 @@ namespace Shared.Views.ItemSearch.ItemList
         private Category category;
         private bool allowAdd;
 
-        public override string SecondaryHeaderDisplayString => category.Description ?? category.ID;
+        public override string SecondaryHeaderDisplayString => category?.Description ?? category?.ID;
 
         public CategoryItemListViewModel(INavigation navigation, Order order, Category category, ItemSetDisplay itemSetDisplay, List<ItemDetail> itemDetails, bool allowAdd, bool returnOnDone) : base(navigation, order, itemSetDisplay, itemDetails)
         {
