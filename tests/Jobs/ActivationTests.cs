@@ -42,6 +42,12 @@ namespace Tests.Jobs
                 phone.WaitFor("row: South");
                 phone.Send("tap North");
                 Enter(phone, "Email", "\"\"", "ana@example.com");
+                // Back on an answered prompt, its answer is still there.
+                phone.WaitFor("label: Phone");
+                phone.Send("back");
+                phone.WaitFor("entry: \"\" = ana@example.com");
+                phone.Send("wait 1000"); // NEXT takes one tap a second
+                phone.Send("tap NEXT");
                 Assert.Contains("= (555)123-4567", Enter(phone, "Phone", "\"\"", "5551234567"));
                 Enter(phone, "Helper IDs", "id", "1002");
                 Assert.Contains("row: 1002 | Bruno Lima", phone.WaitFor("Bruno Lima"));

@@ -86,10 +86,10 @@ namespace Shared.ViewModels.Activation
         public override void ViewAppearing(bool firstApperance)
         {
             base.ViewAppearing(firstApperance);
-            if (settings != null)
+            if (settings != null && firstApperance)
             {
-                // Every appearance reloads the value from the current settings, discarding toggles
-                // made so far. A missing key gives null, which shows as unchecked.
+                // The first appearance loads the value from the current settings; returning to the
+                // page keeps the toggles made. A missing key gives null, which shows as unchecked.
                 value = settings.User.Properties.FirstOrDefault(x => x.Key == prompt.Key)?.Value;
                 NotifyPropertyChanged("IsChecked");
                 NotifyPropertyChanged("IsUnchecked");

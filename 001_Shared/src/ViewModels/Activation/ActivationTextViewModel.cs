@@ -86,7 +86,8 @@ namespace Shared.ViewModels.Activation
         public override void ViewAppearing(bool firstApperance)
         {
             base.ViewAppearing(firstApperance);
-            if (settings != null)
+            // Prefilled once; returning to the page keeps what was entered.
+            if (settings != null && firstApperance)
             {
                 var include = true;
                 // When KeepPinFieldEmpty is set, the UserPin is not prefilled, and the text keeps

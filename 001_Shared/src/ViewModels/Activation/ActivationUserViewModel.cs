@@ -55,14 +55,14 @@ namespace Shared.ViewModels.Activation
         }
 
         /// <summary>
-        /// Restores IDs saved earlier under this prompt's key, so returning to the page shows the
-        /// same list with delete buttons rewired.
+        /// Restores IDs saved earlier under this prompt's key, with delete buttons rewired, when the
+        /// page first shows; returning to the page keeps the list as it was left.
         /// </summary>
         public override void ViewAppearing(bool firstApperance)
         {
             base.ViewAppearing(firstApperance);
 
-            if (settings != null)
+            if (settings != null && firstApperance)
             {
                 UserProperty existingUserProperty = settings.User.Properties.FirstOrDefault(x => x.Key == prompt.Key);
                 if (existingUserProperty != null)
