@@ -153,6 +153,8 @@ namespace Tests.Jobs
                 {
                     Environment.SetEnvironmentVariable("FTP_URL", $"ftp://127.0.0.1:{port}/orders");
                     Environment.SetEnvironmentVariable("FTP_FILE", file);
+                    // A directory the server does not have yet is made before the upload.
+                    Environment.SetEnvironmentVariable("FTP_DIR", "/day1");
                     using (var phone = Page())
                     {
                         phone.Send("tap LOG");
@@ -160,7 +162,7 @@ namespace Tests.Jobs
                         phone.Send("tap UPLOAD");
                         Assert.Contains("label: 226", phone.Show());
                     }
-                    Assert.Equal("order 17", File.ReadAllText(Path.Combine(root, "public", "orders", "order-17.txt")));
+                    Assert.Equal("order 17", File.ReadAllText(Path.Combine(root, "public", "orders", "day1", "order-17.txt")));
                 }
                 finally
                 {
@@ -204,7 +206,7 @@ namespace Tests.Jobs
             log.Clicked += (s, e) => ((ILog)Activator.CreateInstance(droid.GetType("Shared.Droid.Services.Log"))).Info("Platform", "logged");
             var upload = new Button() { Text = "UPLOAD" };
             upload.Clicked += (s, e) => label.Text = ((IFtpWebRequest)Activator.CreateInstance(droid.GetType("Shared.Droid.Services.FTP"), true))
-                .Upload(System.Environment.GetEnvironmentVariable("FTP_URL"), System.Environment.GetEnvironmentVariable("FTP_FILE"), "anonymous", "device");
+                .Upload(System.Environment.GetEnvironmentVariable("FTP_URL"), System.Environment.GetEnvironmentVariable("FTP_FILE"), "anonymous", "device", System.Environment.GetEnvironmentVariable("FTP_DIR"));
             var web = new HybridWebView() { Source = "https://example.com/order.html", Command = new Command<string>(s => label.Text = "command " + s) };
             var entry = new Entry() { Text = "12" };
             entry.Effects.Add(new PaddedEffect() { PaddingLeft = 8, PaddingTop = 4, PaddingRight = 8, PaddingBottom = 4 });

@@ -16,8 +16,8 @@ namespace Shared.Droid.Services
 			// thrown. The caller gets either the server's status line or the exception text.
 			try
 			{
-				// Check if Directory exists and create it otherwise.
-				CreateFTPDirectory(FtpUrl, userName, password);
+				// Check if the upload directory exists and create it otherwise.
+				CreateFTPDirectory(FtpUrl + UploadDirectory, userName, password);
 
 				// Get the object used to communicate with the server.
 				FileInfo fileInf = new FileInfo(fileName);
@@ -37,12 +37,16 @@ namespace Shared.Droid.Services
 				// The whole file is read into memory, and ContentLength is its exact byte count.
 				request.ContentLength = fileContents.Length;
 
-				Stream requestStream = request.GetRequestStream();
-				requestStream.Write(fileContents, 0, fileContents.Length);
-				requestStream.Close();
+				using (Stream requestStream = request.GetRequestStream())
+				{
+					requestStream.Write(fileContents, 0, fileContents.Length);
+					requestStream.Close();
+				}
 
-				FtpWebResponse response = (FtpWebResponse)request.GetResponse();
-				return response.StatusDescription;
+				using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+				{
+					return response.StatusDescription;
+				}
 			}
 			catch (Exception ex)
 			{
