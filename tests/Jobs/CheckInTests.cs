@@ -48,6 +48,11 @@ namespace Tests.Jobs
                 phone.WaitFor("Package 1 (0/0)");
                 phone.Send("tap Package 1");
                 Assert.Contains("DELIVERY CHECK-IN", phone.WaitFor("INCOMPLETE"));
+                // A code the supplier does not know stays listed, without details, as the list is rebuilt.
+                phone.Send("scan 999999");
+                phone.WaitFor("label: 999999");
+                phone.Send("tap INCOMPLETE");
+                Assert.Contains("label: 999999", phone.WaitFor("label: ALL"));
             }
         }
 
