@@ -117,10 +117,7 @@ namespace Tests.Controls
         {
             using (new TestDevice())
             {
-                var order = new Order(new User(), new HeaderArchitect());
-                order.Save();
-                var item = new Item(order, "A1");
-                item.ApplyDetails(JSON.Deserialize<ItemDetail>(@"{ ""Number"": ""A1"", ""IsOrderable"": true }"));
+                var item = OrderableItem();
                 var tile = OnAndroidTile(() => new ParTile(), new ParItemViewCellModel(item, (i, f) => { }));
                 for (int i = 0; i < 12; i++) Tap(Plus(tile, "PAR"));
                 for (int i = 0; i < 5; i++) Tap(Plus(tile, "ON HAND"));
@@ -135,10 +132,7 @@ namespace Tests.Controls
         {
             using (new TestDevice())
             {
-                var order = new Order(new User(), new HeaderArchitect());
-                order.Save();
-                var item = new Item(order, "A1");
-                item.ApplyDetails(JSON.Deserialize<ItemDetail>(@"{ ""Number"": ""A1"", ""IsOrderable"": true }"));
+                var item = OrderableItem();
                 item.ParQty = item.Qty = 3;
                 foreach (var tile in new[] { OnAndroidTile(() => new ParBuildTile(), new ParItemViewCellModel(item, (i, f) => { })),
                     OnAndroidTile(() => new ParPercentTile(), new ParPercentItemViewCellModel(item, (i, f) => { })) })
@@ -146,6 +140,16 @@ namespace Tests.Controls
                     Assert.False(Column(tile, "ON HAND").Children.OfType<BoxView>().Single().IsVisible);
                 }
             }
+        }
+
+        /// <summary>An orderable item A1 on a new, saved order.</summary>
+        static Item OrderableItem()
+        {
+            var order = new Order(new User(), new HeaderArchitect());
+            order.Save();
+            var item = new Item(order, "A1");
+            item.ApplyDetails(JSON.Deserialize<ItemDetail>(@"{ ""Number"": ""A1"", ""IsOrderable"": true }"));
+            return item;
         }
 
         static View OnAndroidTile(System.Func<View> make, object model)
