@@ -21,8 +21,7 @@ namespace Shared.Droid.Renderers
 				var view = Element as PDFWebView;
 				Control.Settings.AllowUniversalAccessFromFileURLs = true;
 
-				var nurl = $"file:///android_asset/pdfjs/web/viewer.html?file={$"file://{WebUtility.UrlEncode(view.Uri)}"}";
-				Control.LoadUrl(nurl);
+				Control.LoadUrl($"file:///android_asset/pdfjs/web/viewer.html?file=file://{WebUtility.UrlEncode(view.Uri)}");
 			}
 		}
 	}

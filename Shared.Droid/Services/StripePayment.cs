@@ -10,9 +10,8 @@ namespace Shared.Droid.Services
 		/// </summary>
 		public string CreateToken(string apiKey, string cardNumber, string expMonth, string expYear, string ccv, out string errorMessage)
 		{
-            string token = "";
 			errorMessage = "";
-			return token;
+			return "";
 		}
 
 		public string CreateTestToken(string cardNumber, string expMonth, string expYear, string ccv)

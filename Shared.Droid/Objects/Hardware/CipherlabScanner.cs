@@ -41,11 +41,10 @@ namespace Shared.Droid.Objects.Hardware
                 intentFilter.AddAction("com.cipherlab.barcodebaseapi.SERVICE_CONNECTED");
                 mainActivity.RegisterReceiver(receiver, intentFilter);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Failures are swallowed, and the reader then stays unconfigured without any
                 // message.
-                var txt = ex.Message;
             }
         }
         
@@ -72,9 +71,8 @@ namespace Shared.Droid.Objects.Hardware
 			            readerManager.SetReaderCallback(readerCallback);
 		            }
 	            }
-	            catch (Exception ex)
+	            catch (Exception)
 	            {
-		            var txt = ex.Message;
 	            }
             }
         }
