@@ -33,9 +33,8 @@ namespace Shared.WebApi
                 string uri = url + "/user/supplier";
                 response = await Post<ActivateResponseRev>(uri, request);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string s = e.Message;
             }
             // A status of 0 with no message is also treated as no response, so callers only test
             // for NullResponse.

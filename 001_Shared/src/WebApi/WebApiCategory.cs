@@ -51,9 +51,8 @@ namespace Shared.WebApi
                     response = await Post<CategoryResponseRev>(uri, request);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string s = e.Message;
             }
             // Errors give an empty response with an empty CategorySet and category list, never
             // null.

@@ -81,9 +81,8 @@ namespace Shared.WebApi
                     response = await Post<CustomerResponseRev>(uri, request);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string s = e.Message;
             }
             // Customers is always non-null on return, even after an exception.
             if (response == null)

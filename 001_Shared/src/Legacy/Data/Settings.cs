@@ -230,7 +230,7 @@ namespace Shared.Legacy.Data
                     return Color.FromHex(Configuration.GetString("prebook backcolor"));
                 // Falls back to an app resource so PrebookBordercolor can call Value safely,
                 // assuming the resource exists.
-                return (Color)ResourceContainer.Get<Color>("colorBackgroundDark");
+                return ResourceContainer.Get<Color>("colorBackgroundDark");
             }
         }
 
@@ -251,7 +251,7 @@ namespace Shared.Legacy.Data
                 string key = "prebook forecolor";
                 if (Configuration.HasParameter(key))
                     return Color.FromHex(Configuration.GetString("prebook forecolor"));
-                return (Color)ResourceContainer.Get<Color>("fontLight");
+                return ResourceContainer.Get<Color>("fontLight");
             }
         }
 
@@ -263,7 +263,7 @@ namespace Shared.Legacy.Data
                 string key = "history backcolor";
                 if (Configuration.HasParameter(key))
                     return Color.FromHex(Configuration.GetString("history backcolor"));
-                return (Color)ResourceContainer.Get<Color>("colorBackgroundLight");
+                return ResourceContainer.Get<Color>("colorBackgroundLight");
             }
         }
 
@@ -284,7 +284,7 @@ namespace Shared.Legacy.Data
                 string key = "history forecolor";
                 if (Configuration.HasParameter(key))
                     return Color.FromHex(Configuration.GetString("history forecolor"));
-                return (Color)ResourceContainer.Get<Color>("fontDark");
+                return ResourceContainer.Get<Color>("fontDark");
             }
         }
 

@@ -1007,7 +1007,7 @@ namespace Shared.Legacy.Objects
 					favorite = value;
 					if(localFavorite != null)
 					{
-						localFavorite.IsFavorite = (bool)value;
+						localFavorite.IsFavorite = value;
 					}
 					else
 					{
@@ -1016,7 +1016,7 @@ namespace Shared.Legacy.Objects
 						localFavorite = new Favorite();
 						localFavorite.Customer = Order.CustomerNumberString;
 						localFavorite.Item = ItemNumber;
-						localFavorite.IsFavorite = (bool)value;
+						localFavorite.IsFavorite = value;
 					}
 					Database.Instance.Save(localFavorite, true);
 					notifyPropertyChanged("Favorite");

@@ -321,8 +321,8 @@ namespace Shared.ViewModels.AccountsReceivable
             }
 
             // The totals are also written back to the AR record, not just shown.
-            ar.Total = (float)totalInvoices;
-            ar.Applied = (float)totalPaid;
+            ar.Total = totalInvoices;
+            ar.Applied = totalPaid;
             unpaid = total - totalPaid;
 
             TotalAmount = totalInvoices.ToString("F2");

@@ -211,9 +211,6 @@ namespace Shared.ViewModels.AccountsReceivable
             CheckAmount = ar.Check.ToString("F2");
             CheckNumber = ar.CheckNumber;
 
-            float cash = Change.ToFloat(CashAmount);
-            float check = Change.ToFloat(CheckAmount);
-
             DoneCommand = new TapCommand(doneMethod);
 
             TextChangedCommand = new Command(textChangedMethod);
@@ -227,7 +224,6 @@ namespace Shared.ViewModels.AccountsReceivable
             float check = Change.ToFloat(CheckAmount);
 
             float paid = cash + check;
-            float paidByOthers = ar.All().Where(x => x.Paid != 0).Sum(x => x.Paid);
 
             // Balance is worked out again only when a field gains focus; text changes raise a
             // change notice for it but leave it as it was.

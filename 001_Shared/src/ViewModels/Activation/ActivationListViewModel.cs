@@ -50,7 +50,6 @@ namespace Shared.ViewModels.Activation
                 // Cleared before refilling, so repeated appearances do not duplicate the options.
                 this.Options.Clear();
                 Options.AddRange(prompt.PromptItems);
-                var userProperty = settings.User.Properties.FirstOrDefault(x => x.Key == prompt.Key);
                 NotifyPropertyChanged("Options");
             }
         }

@@ -230,10 +230,6 @@ namespace Shared.ViewModels.Ordering
 
             QuantityBreakModel = new QuantityBreakModel(item);
 
-            var srp1 = item.PrintHelper.SRP1;
-            var srp2 = item.PrintHelper.SRP2;
-            var srp3 = item.PrintHelper.SRP3;
-
             // This virtual call runs before any subclass constructor body, so overrides must not
             // depend on subclass constructor state.
             ItemModel = CreateItemViewModel(item);
@@ -514,7 +510,6 @@ namespace Shared.ViewModels.Ordering
         /// </summary>
         void quantityBreakMethod(object obj)
         {
-            var quantityString = obj.ToString();
             item.Qty = QuantityBreakModel.GetQuantity(int.Parse(obj.ToString()));
             item.Save(true);
             OnItemModified?.Invoke(item);

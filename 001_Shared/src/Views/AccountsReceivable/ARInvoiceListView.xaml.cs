@@ -22,7 +22,6 @@ namespace Shared.Views.AccountsReceivable {
             InitializeComponent();
             // Hidden because the page draws its own header panel.
             NavigationPage.SetHasNavigationBar(this, false);
-            ParameterReader dr = new ParameterReader(ar.Parameters);
             ARInvoiceListViewModel vm = new ARInvoiceListViewModel(Navigation, ar);
             BindingContext = vm;
             // Forwards through this page's field at call time, so a handler assigned after

@@ -27,7 +27,6 @@ namespace Shared.Views.AccountsReceivable
             // The page draws its own header panel, so the system navigation bar is hidden.
             NavigationPage.SetHasNavigationBar(this, false);
             
-            Shared.Ordering.Auxiliary.ParameterReader pr = new Shared.Ordering.Auxiliary.ParameterReader(ar.Parameters);
             ARPaymentViewModel viewModel = new ARPaymentViewModel(Navigation, ar);
             BindingContext = viewModel;
 

@@ -208,7 +208,7 @@ namespace Shared.Ordering.Elements.Auxiliary
                     }
 
                     // For example, a cost of 1.50 at Qty 4 gives 6.00.
-                    return cost * (float)item.Qty;
+                    return cost * item.Qty;
                 }
             }
         }
