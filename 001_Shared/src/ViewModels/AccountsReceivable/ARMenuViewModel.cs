@@ -266,8 +266,6 @@ namespace Shared.ViewModels.AccountsReceivable
             }
             else
             {
-                // The base action is not awaited, so this method can return before that navigation
-                // finishes.
                 await base.SlideoutAction(obj);
             }
 
