@@ -52,8 +52,8 @@ namespace Shared
 
             scanner.Initialize();
 
-            var da = new ApplicationEntry();
-            da.Start(this);
+            var entry = new ApplicationEntry();
+            entry.Start(this);
         }
 
         protected override async void OnStart()

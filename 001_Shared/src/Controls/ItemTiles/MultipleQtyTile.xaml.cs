@@ -26,8 +26,8 @@ namespace Shared.Controls.ItemTiles
         private Frame flagSub;
         private AbsoluteLayout tapProtector;
         private AbsoluteLayout tapProtector2;
-        private BoxView minusHelperPar;
-        private BoxView minusHelperOnHand;
+        private BoxView minusHelperUOM2;
+        private BoxView minusHelperUOM1;
 
         public MultipleQtyTile()
         {
@@ -208,13 +208,13 @@ namespace Shared.Controls.ItemTiles
             Children.Add(flags);
 
             tapProtector = new AbsoluteLayout();
-            minusHelperPar = new BoxView();
-            BuildQuantityColumn(tapProtector, minusHelperPar, "UOM2", 120);
+            minusHelperUOM2 = new BoxView();
+            BuildQuantityColumn(tapProtector, minusHelperUOM2, "UOM2", 120);
             Children.Add(tapProtector);
 
             tapProtector2 = new AbsoluteLayout();
-            minusHelperOnHand = new BoxView();
-            BuildQuantityColumn(tapProtector2, minusHelperOnHand, "UOM1", 60);
+            minusHelperUOM1 = new BoxView();
+            BuildQuantityColumn(tapProtector2, minusHelperUOM1, "UOM1", 60);
             Children.Add(tapProtector2);
         }
 

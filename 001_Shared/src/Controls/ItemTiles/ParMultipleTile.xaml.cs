@@ -24,8 +24,8 @@ namespace Shared.Controls.ItemTiles
 		private AbsoluteLayout tapProtector;
 		private AbsoluteLayout tapProtector2;
 		private AbsoluteLayout tapProtector3;
-		private BoxView minusHelperPar;
-		private BoxView minusHelperOnHand;
+		private BoxView minusHelperUOM2;
+		private BoxView minusHelperUOM1;
 		private BoxView minusHelperOrdered;
 
 		private const string MinusImage = "Shared.Resources.Images.tile_qty_minus.png";
@@ -188,8 +188,8 @@ namespace Shared.Controls.ItemTiles
 			Children.Add(flagSub);
 
 			tapProtector = CreateTapProtector(180);
-			minusHelperPar = CreateMinusHelper("ShowUOM2MinusButton", "UOM2Decrement");
-			tapProtector.Children.Add(minusHelperPar);
+			minusHelperUOM2 = CreateMinusHelper("ShowUOM2MinusButton", "UOM2Decrement");
+			tapProtector.Children.Add(minusHelperUOM2);
 			var uom2Label = CreateUnitLabel();
 			uom2Label.SetBinding(Label.TextProperty, "UOM2");
 			tapProtector.Children.Add(uom2Label);
@@ -199,8 +199,8 @@ namespace Shared.Controls.ItemTiles
 			Children.Add(tapProtector);
 
 			tapProtector2 = CreateTapProtector(120);
-			minusHelperOnHand = CreateMinusHelper("ShowUOM1MinusButton", "UOM1Decrement");
-			tapProtector2.Children.Add(minusHelperOnHand);
+			minusHelperUOM1 = CreateMinusHelper("ShowUOM1MinusButton", "UOM1Decrement");
+			tapProtector2.Children.Add(minusHelperUOM1);
 			var uom1Label = CreateUnitLabel();
 			uom1Label.SetBinding(Label.TextProperty, "UOM1");
 			tapProtector2.Children.Add(uom1Label);

@@ -158,10 +158,10 @@ namespace Shared.Controls.Keyboards {
 
             // The direct cast assumes only KeypadButton instances are wired to this handler; any
             // other sender throws InvalidCastException.
-            KeypadButton b = (KeypadButton)sender;
+            KeypadButton button = (KeypadButton)sender;
             // The value is the button's Value string, for example "7", not its Text. The host
             // command receives this string.
-            string value = b.Value;
+            string value = button.Value;
             // A missing command, or one whose CanExecute is false, silently drops the press. The
             // click sound has already played by then.
             if (KeyPressedCommand != null && KeyPressedCommand.CanExecute(value)) {

@@ -888,21 +888,21 @@ namespace Shared.Legacy.Objects
 			}
 			else if (type == typeof(Option))
 			{
-				var o = (Option)obj;
-				o.ItemDetail = this;
+				var option = (Option)obj;
+				option.ItemDetail = this;
                 // Dictionary.Add throws on a duplicate OptionId. Options must therefore be added
                 // before their OptionItems, each only once.
-                optionLookup.Add(o.OptionId, o);
-				optionList.Add(o);
+                optionLookup.Add(option.OptionId, option);
+				optionList.Add(option);
 			}
             else if (type == typeof(OptionItem))
             {
-				Option o = null;
-                var i = (OptionItem)obj;
+				Option option = null;
+                var optionItem = (OptionItem)obj;
 				// An OptionItem whose option has not been added yet is silently dropped.
-				if (optionLookup.TryGetValue(i.OptionOfflineId, out o))
+				if (optionLookup.TryGetValue(optionItem.OptionOfflineId, out option))
 				{
-					o.OptionItems.Add(i);
+					option.OptionItems.Add(optionItem);
 				}
             }
             else if (type == typeof(Complement))

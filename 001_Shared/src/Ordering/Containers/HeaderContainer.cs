@@ -69,19 +69,19 @@ namespace Shared.Ordering.Containers
                         // This is an exact type check, so only AR itself takes this branch.
                         if (header.GetType() == typeof(Ordering.Headers.AR))
                         {
-                            var repository1 = new Repository<Payment>();
-                            repository1.Delete(x => x.ParentID == header.ID);
+                            var paymentRepository = new Repository<Payment>();
+                            paymentRepository.Delete(x => x.ParentID == header.ID);
 
-                            var repository = new Repository<Ordering.Headers.AR>();
-                            repository.Delete(header as Ordering.Headers.AR);
+                            var arRepository = new Repository<Ordering.Headers.AR>();
+                            arRepository.Delete(header as Ordering.Headers.AR);
                         }
                         else
                         {
-                            var repository1 = new Repository<Ordering.Elements.Item>();
-                            repository1.Delete(x => x.ParentID == header.ID);
+                            var itemRepository = new Repository<Ordering.Elements.Item>();
+                            itemRepository.Delete(x => x.ParentID == header.ID);
 
-                            var repository = new Repository<Ordering.Headers.Order>();
-                            repository.Delete(header as Ordering.Headers.Order);
+                            var orderRepository = new Repository<Ordering.Headers.Order>();
+                            orderRepository.Delete(header as Ordering.Headers.Order);
                         }
 
                         HeaderContainer.All.Remove(header);
@@ -107,9 +107,9 @@ namespace Shared.Ordering.Containers
                     else
                     {
                         Ordering.Headers.Order order = header as Ordering.Headers.Order;
-                        Auxiliary.ParameterReader reader1 = new Auxiliary.ParameterReader(order.Parameters);
+                        Auxiliary.ParameterReader parameterReader = new Auxiliary.ParameterReader(order.Parameters);
                         // Surveys have no items, so they are never treated as empty.
-                        if (reader1.TypeOfHeader != Ordering.Enums.TypeOfHeader.Survey)
+                        if (parameterReader.TypeOfHeader != Ordering.Enums.TypeOfHeader.Survey)
                         {
                             Repository<Item> repository = new Repository<Item>();
                             var items = repository.Get(x => x.ParentID == order.ID);

@@ -47,20 +47,20 @@ namespace Shared.ViewCellModels.Items
 
         public Color QTYBackcolor => ResourceContainer.Get<Color>("colorBackgroundLight");
 
-        private void changeCount(int uom1, int uom2)
+        private void changeCount(int uom1Step, int uom2Step)
         {
             if (!IsQuantityVisible)
             {
                 return;
             }
 
-            if (uom1 != 0)
+            if (uom1Step != 0)
             {
-                item.UOM1OnHand = Math.Max(0, Math.Max(0, item.UOM1OnHand) + uom1);
+                item.UOM1OnHand = Math.Max(0, Math.Max(0, item.UOM1OnHand) + uom1Step);
             }
-            if (uom2 != 0)
+            if (uom2Step != 0)
             {
-                item.UOM2OnHand = Math.Max(0, Math.Max(0, item.UOM2OnHand) + uom2);
+                item.UOM2OnHand = Math.Max(0, Math.Max(0, item.UOM2OnHand) + uom2Step);
             }
             item.Touched = true;
             item.CalculateInventoryQuantity();

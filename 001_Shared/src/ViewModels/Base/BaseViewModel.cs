@@ -90,7 +90,7 @@ namespace Shared.ViewModels.Base
         {
             get
             {
-                var items = new ObservableCollection<HamburgerMenuItem>
+                return new ObservableCollection<HamburgerMenuItem>
                 {
                     new HamburgerMenuItem( "HOME", "" ),
                     new HamburgerMenuItem( "", "" ),
@@ -98,7 +98,6 @@ namespace Shared.ViewModels.Base
                     new HamburgerMenuItem( "HELP", "" ),
                     new HamburgerMenuItem( "REPORT A PROBLEM", "" )
                 };
-                return items;
             }
         }
 
@@ -259,7 +258,7 @@ namespace Shared.ViewModels.Base
 
         public virtual async Task SlideoutAction(Object obj)
         {
-            Order postedOrder;
+            Order printableOrder;
             Item item;
             ActivateSettingsView activationSettingsView;
             CategoryResponseRev catalogResponse;
@@ -359,16 +358,16 @@ namespace Shared.ViewModels.Base
                     // screen appears.
                     if (settings.Bluetooth.ReceiptFormat == null)
                         break;
-                    postedOrder = PrintableObject as Order;
+                    printableOrder = PrintableObject as Order;
                     await ShowWaitScreen("printing receipt...");
                     try
                     {
-                        var receipt = settings.Bluetooth.ReceiptFormat.Construct(postedOrder, null);
+                        var receipt = settings.Bluetooth.ReceiptFormat.Construct(printableOrder, null);
                         // receipts should only be single pages, but use user/supplier defined delay anyway
                         int delaym = 800;
                         // The delay defaults to 800 ms. Any exception while reading the order's
                         // parameters keeps that default.
-                        try { var parameterReader = new ParameterReader(postedOrder.Parameters); delaym = parameterReader.PrintingDelayMillis; } catch { }
+                        try { var parameterReader = new ParameterReader(printableOrder.Parameters); delaym = parameterReader.PrintingDelayMillis; } catch { }
                         await DependencyService.Get<IBluetooth>().SendData(settings.Bluetooth.PrinterName, receipt, delaym);
                     }
                     finally
@@ -379,7 +378,7 @@ namespace Shared.ViewModels.Base
                 case "print tags":
                     if (settings.Bluetooth.LabelFormat == null)
                         break;
-                    postedOrder = PrintableObject as Order;
+                    printableOrder = PrintableObject as Order;
                     await ShowWaitScreen("printing labels...");
                     try
                     {
@@ -391,10 +390,10 @@ namespace Shared.ViewModels.Base
                             printerName = settings.Bluetooth.PrinterAddress;
                         }
                         int delay = 800;
-                        try { var parameterReader = new ParameterReader(postedOrder.Parameters); delay = parameterReader.PrintingDelayMillis; } catch { }
+                        try { var parameterReader = new ParameterReader(printableOrder.Parameters); delay = parameterReader.PrintingDelayMillis; } catch { }
                         // Each item that passes CanPrintTag is sent separately, with the delay applied
                         // per send.
-                        foreach (var orderItem in postedOrder.All())
+                        foreach (var orderItem in printableOrder.All())
                         {
                             item = orderItem;
                             var printHelper = new PrintHelper(item);
@@ -495,8 +494,7 @@ namespace Shared.ViewModels.Base
 
         public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
         {
-            var displayAlert = await Application.Current.MainPage.DisplayAlert(title, message, accept, cancel);
-            return displayAlert;
+            return await Application.Current.MainPage.DisplayAlert(title, message, accept, cancel);
         }
 
         protected void RestartApplication()

@@ -33,8 +33,6 @@ namespace Shared.ViewModels.Dashboards
 
 			HeaderContainer.Populate(settings);
 
-			var item = HeaderContainer.All.FirstOrDefault(x => ((x.Deleted == false) && (x.Sent == false)));
-
 			// Waits one second, then polls every 100 ms until the stack holds a page, because
 			// proceed hands this navigation to HeaderCreator.
 			await Task.Delay(1000);
@@ -69,7 +67,7 @@ namespace Shared.ViewModels.Dashboards
 			var connection = new Connection(settings);
 			var status = await connection.Check();
 
-			var currentConnection = settings.IsOffline;
+			var isOffline = settings.IsOffline;
 			var hasPreviousData = false;
 
 			if (settings.Offline.PreviousDataDateTime != null)
@@ -79,7 +77,7 @@ namespace Shared.ViewModels.Dashboards
 
 			// In offline mode, both branches return to online mode and clear the offline data
 			// timestamp, whatever the connection status, so the retry runs online.
-			if (currentConnection == true)
+			if (isOffline == true)
 			{
 				if (status.HasELRANEXConnection == true)
 				{

@@ -46,12 +46,10 @@ namespace Shared.ViewModels.Dashboards
 		{
 			get
 			{
-				var service = DependencyService.Get<IDevice>() as IDevice;
+				var service = DependencyService.Get<IDevice>();
 
 				// Display width minus 60, e.g. 400 gives 340.
-				var screensize = service.DisplayWidth - 60;
-
-				return screensize;
+				return service.DisplayWidth - 60;
 			}
 		}
 
@@ -119,9 +117,7 @@ namespace Shared.ViewModels.Dashboards
 				}
 
 				// Deleted entries are left out, so a cart holding only deleted items counts as 0.
-				int count = order.All().Count(x => x.Deleted == false);
-
-				return count;
+				return order.All().Count(x => x.Deleted == false);
 			}
 		}
 
@@ -463,9 +459,9 @@ namespace Shared.ViewModels.Dashboards
 
 			if (item.DashboardParameters != null)
 			{
-				foreach (var file in item.DashboardParameters.Category)
+				foreach (var category in item.DashboardParameters.Category)
 				{
-					categories.Add(new Category(file));
+					categories.Add(new Category(category));
 				}
 			}
 
@@ -606,10 +602,10 @@ namespace Shared.ViewModels.Dashboards
 
 			foreach (var item in itemList)
 			{
-				var button = new DashboardViewCellModel(item);
+				var model = new DashboardViewCellModel(item);
 
 				var dashboardbutton = new DashboardButton();
-				dashboardbutton.BindingContext = button;
+				dashboardbutton.BindingContext = model;
 
 				dashboardbutton.Command = ItemTappedCommand;
 

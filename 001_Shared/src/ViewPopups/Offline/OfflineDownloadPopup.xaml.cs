@@ -48,9 +48,9 @@ namespace Shared.ViewPopups.Offline
             {
                 // The null-conditional is redundant after the check above but harmless; a missing
                 // pre-step leaves preDownload true.
-                Customization.ICustomPreOfflineDownload val = App.Customizer?.GetPreOfflineDownload();
-                if (val != null)
-                    preDownload = await val.Perform();
+                Customization.ICustomPreOfflineDownload preOfflineDownload = App.Customizer?.GetPreOfflineDownload();
+                if (preOfflineDownload != null)
+                    preDownload = await preOfflineDownload.Perform();
             }
 
             if (preDownload)

@@ -35,7 +35,7 @@ namespace Shared.Views.Instructions
             // Forwarding through lambdas reads OnDone and OnBack when the view model fires, so
             // handlers assigned after construction still run; if nothing is assigned, the null
             // check does nothing.
-            vm.OnDone = (item) => OnDone?.Invoke(item);
+            vm.OnDone = (obj) => OnDone?.Invoke(obj);
         }
     }
 }
