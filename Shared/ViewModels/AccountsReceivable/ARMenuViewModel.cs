@@ -248,7 +248,7 @@ namespace Shared.ViewModels.AccountsReceivable
 
         public override async Task SlideoutAction(object obj)
         {
-            if ((obj?.ToString() ?? "").ToLower().ToLower() == "instructions")
+            if ((obj?.ToString() ?? "").ToLower() == "instructions")
             {
                 InstructionView view = new InstructionView(ar);
 

@@ -274,7 +274,7 @@ namespace Shared.ViewModels.Ordering
         {
             // "totals" opens totals scoped to this view's filter. Every other action goes to the
             // base class.
-            if (obj.ToString().ToLower().ToLower() == "totals")
+            if (obj.ToString().ToLower() == "totals")
             {
                 var view = new OrderTotalView(order, filter);
                 await navigation.PushAsync(view, false);
