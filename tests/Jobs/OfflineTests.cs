@@ -133,6 +133,7 @@ namespace Tests.Jobs
                 for (var i = 0; i < 100 && !File.Exists(logo); i++)
                     System.Threading.Thread.Sleep(100);
                 Assert.True(File.Exists(logo));
+                phone.WaitFor("page: OfflineAlertView"); // the download popup has closed
                 phone.Send("tap TAP HERE TO SWITCH TO");
                 phone.WaitFor("Download it now?");
             }
